@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using JKSDKInternal;
 
 public class JKSDKBehaviour : MonoBehaviour
 {

@@ -116,7 +116,7 @@ public class cFreeGiftManager : MonoBehaviour
 		}
 	}
 
-    public int GetTimeTillNextFreeGift(bool getFromSaveData)
+    public int GetTimeTillNextFreeGift(bool getFromSaveData = false)
     {
         if (cMasterManager.GetInstance() == null || cMasterManager.GetInstance().m_PlayerSave == null)
         {

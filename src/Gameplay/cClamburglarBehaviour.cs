@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// An enemy that pulls weapon stars in as a coin magnet and takes them; killed, it bursts them back
+/// out. While active it is the enemy manager's current clamburglar.
+/// </summary>
+public class cClamburglarBehaviour : cEnemyBehaviour, ICoinMagnet
+{
+    public float m_MagnetRadius = 3.0f;
+    public float m_MagnetStrength = 10.0f;
+    // Delay between the stars burst out, one after another.
+    public float m_SpaffDelay = 0.1f;
+
+    private List<cWeaponPickup> m_Pickups = new List<cWeaponPickup>();
+
+    void OnEnable()
+    {
+        cMasterManager.GetInstance().m_EnemyManager.RegisterClamburglar(this);
+    }
+
+    void OnDisable()
+    {
+        if (cMasterManager.GetInstance() != null && cMasterManager.GetInstance().m_EnemyManager != null)
+        {
+            cMasterManager.GetInstance().m_EnemyManager.UnregisterClamburglar(this);
+        }
+    }
+
+    /// <summary>
+    /// Keeps the pickup, switched off, until this is killed.
+    /// </summary>
+    public void CollectPickup(cWeaponPickup pickup)
+    {
+        if (!m_Pickups.Contains(pickup))
+        {
+            m_Pickups.Add(pickup);
+        }
+
+        pickup.gameObject.SetActive(false);
+    }
+
+    public override void Kill()
+    {
+        if (gameObject.activeSelf)
+        {
+            for (int i = 0; i < m_Pickups.Count; ++i)
+            {
+                m_Pickups[i].Spaff(transform.position, m_Pickups[i].GetWeaponType(), i * m_SpaffDelay);
+            }
+
+            m_Pickups.Clear();
+        }
+
+        base.Kill();
+    }
+
+    public float GetMagnetRadius()
+    {
+        return m_MagnetRadius;
+    }
+
+    public Vector3 GetMagnetPosition()
+    {
+        return transform.position;
+    }
+
+    public float GetMagnetStrength()
+    {
+        return m_MagnetStrength;
+    }
+
+    public bool IsPlayer()
+    {
+        return false;
+    }
+}

@@ -1,0 +1,22 @@
+/// <summary>
+/// A weapon that fires projectiles of a set kind.
+/// </summary>
+public class cProjectileWeapon : cWeapon
+{
+    private cWeaponManager.eProjectiles m_Projectile;
+
+    public void SetProjectile(cWeaponManager.eProjectiles projectile)
+    {
+        m_Projectile = projectile;
+    }
+
+    protected override cAudioManager.eSound GetFireSound()
+    {
+        if (m_Projectile == cWeaponManager.eProjectiles.LIGHTNING)
+        {
+            return cAudioManager.eSound.LIGHTNING_BOLT;
+        }
+
+        return base.GetFireSound();
+    }
+}

@@ -1,0 +1,6 @@
+// Stand-in for the Upsight ad/analytics SDK's init component: only the type is used.
+using UnityEngine;
+
+public class UpsightInit : MonoBehaviour
+{
+}
