@@ -1,0 +1,18 @@
+using Xunit;
+
+/// <summary>The start: the scene wakes without an error and the title state comes up through the transition.</summary>
+public class StartTests : SceneTest
+{
+    [Fact]
+    public void TitleStateComesUpThroughTheTransition()
+    {
+        Build();
+        Master.m_GameManager.StartState(cGameManager.eState.TITLE_SCREEN, true);
+        Assert.True(Master.m_UIManager.IsPageActive(cPage.ePage.TRANSITION_SCREEN));
+        Frames(60);
+        Assert.Equal(cGameManager.eState.TITLE_SCREEN, Master.m_GameManager.GetState());
+        Assert.True(Master.m_UIManager.IsPageActive(cPage.ePage.TITLE_SCREEN));
+        Assert.False(Master.m_UIManager.IsPageActive(cPage.ePage.TRANSITION_SCREEN));
+        Assert.Empty(Errors);
+    }
+}
