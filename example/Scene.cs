@@ -205,8 +205,9 @@ public class Scene
     {
         GameObject go = Root("EnvironmentManager");
         cEnvironmentManager env = go.AddComponent<cEnvironmentManager>();
-        env.m_Camera = MakeCamera(Child(go, "GameCamera"), new Vector3(0f, 20f, -20f), new Vector3(45f, 0f, 0f));
-        env.m_CollisionCamera = MakeCamera(Child(go, "CollisionCamera"), new Vector3(0f, 20f, -20f), new Vector3(45f, 0f, 0f));
+        // Steep enough that the bounds' rays (up to 1.2 screens high) meet the ground within 100 units.
+        env.m_Camera = MakeCamera(Child(go, "GameCamera"), new Vector3(0f, 17.32f, -10f), new Vector3(60f, 0f, 0f));
+        env.m_CollisionCamera = MakeCamera(Child(go, "CollisionCamera"), new Vector3(0f, 17.32f, -10f), new Vector3(60f, 0f, 0f));
         env.m_ForcedNextEnvironment = cEnvironmentManager.eEnvironmentType.ENVIRONMENT_COUNT;
         env.m_From = new Vector2(-60f, -30f);
         env.m_To = new Vector2(60f, 80f);
@@ -392,11 +393,13 @@ public class Scene
     void MakeUI(string serverUrl)
     {
         GameObject ui = Root("UI");
-        ui.transform.position = new Vector3(540f, 960f, 0f);
+        // The canvas: 1080x1920 pixels at 1/150 of a world unit each, as the store's drag (x150) reads touches.
+        ui.transform.position = new Vector3(3.6f, 6.4f, 0f);
+        ui.transform.localScale = Vector3.one / 150f;
         UI = ui.AddComponent<cUIManager>();
-        UI.m_UICamera = MakeCamera(Child(ui, "UICamera"), new Vector3(540f, 960f, -100f), Vector3.zero);
+        UI.m_UICamera = MakeCamera(Child(ui, "UICamera"), new Vector3(3.6f, 6.4f, -10f), Vector3.zero);
         UI.m_UICamera.orthographic = true;
-        UI.m_UICamera.orthographicSize = 960f;
+        UI.m_UICamera.orthographicSize = 6.4f;
         UI.m_Pages = new GameObject[(int)cPage.ePage.COUNT];
         foreach (cPage.ePage page in Enum.GetValues(typeof(cPage.ePage)))
         {

@@ -622,6 +622,7 @@ public class cAudioManager : MonoBehaviour
                 m_MusicSource[m_CurrentMusicSource].volume = 0.0f;
                 m_CurrentMusic = music;
                 m_fCurrentMusicFadeTime = m_MusicFadeTime;
+                m_fMusicFadeTimer = 0.0f;
                 if (m_bMusicEnabled)
                     m_MusicSource[m_CurrentMusicSource].Play();
                 m_MusicSwitchState = eMusicSwitchState.FADE_IN;
@@ -680,6 +681,7 @@ public class cAudioManager : MonoBehaviour
                 m_MusicSource[m_CurrentMusicSource].volume = 0.0f;
                 m_CurrentMusic = music;
                 m_fCurrentMusicFadeTime = fFadeTime;
+                m_fMusicFadeTimer = 0.0f;
                 if (m_bMusicEnabled)
                     m_MusicSource[m_CurrentMusicSource].Play();
                 m_MusicSwitchState = eMusicSwitchState.FADE_IN;

@@ -104,6 +104,8 @@ public class cCharacterController : MonoBehaviour, ICoinMagnet
 
             for (int i = 0; i < 2; ++i)
             {
+                // Up first: SetCharacter finds the clone's collider among its active children.
+                m_Clones[i].gameObject.SetActive(true);
                 m_Clones[i].SetCharacter(character);
                 m_Clones[i].Initialise(i);
                 m_Clones[i].Activate(weapon, cWeaponManager.eProjectiles.LIGHTNING, fDuration);

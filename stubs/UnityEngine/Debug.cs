@@ -50,6 +50,12 @@ namespace UnityEngine
         static string s_StreamingAssetsPath;
         static bool s_Posting;
 
+        // A reset starts a new run: the destroyed scripts' log handlers go, as with a fresh app.
+        static Application()
+        {
+            Engine.Resetting += () => logMessageReceived = null;
+        }
+
         public static string identifier { get; set; } = "com.DefaultCompany.Game";
 
         // Created on demand; the host may point it elsewhere.
