@@ -10,7 +10,7 @@ public class FreeGiftTests : SceneTest
 
     static int Counted(object screen)
     {
-        return (int)screen.GetType().GetField("m_CoinsCollected", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(screen);
+        return (int)typeof(cGiftScreen).GetField("m_CoinsCollected", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(screen);
     }
 
     /// <summary>The first interval counts down on unscaled time; on resume it is read again from the save data, never below 0.</summary>

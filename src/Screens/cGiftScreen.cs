@@ -9,9 +9,15 @@ public class cGiftScreen : cScreenInitialiser
 
     int                     m_CoinsCollected        = 0;
 
-    void                    Awake()
+    protected virtual void  Awake()
     {
         cMasterManager.GetInstance().m_FreeGiftManager.m_GiftScreen = this;
+    }
+
+    // A gift moves the free gift timer on; a llama pod (cLlamaPodScreen) does not.
+    protected virtual bool  IsLlamaPod()
+    {
+        return false;
     }
 
     /// <summary>
@@ -26,7 +32,7 @@ public class cGiftScreen : cScreenInitialiser
             int reward;
             cFreeGiftManager freeGiftManager = cMasterManager.GetInstance().m_FreeGiftManager;
             freeGiftManager.GetGiftReward(out reward);
-            freeGiftManager.AwardFreeGiftCoins(reward, false);
+            freeGiftManager.AwardFreeGiftCoins(reward, IsLlamaPod());
 
             if(m_RewardText != null)
             {

@@ -3,43 +3,15 @@ using UnityEngine;
 /// <summary>
 /// Llama pod screen: each showing rolls a pod reward, awards it, and counts the coins collected on it.
 /// </summary>
-public class cLlamaPodScreen : cScreenInitialiser
+public class cLlamaPodScreen : cGiftScreen
 {
-    public TMPro.TextMeshProUGUI    m_RewardText;
-
-    int                     m_CoinsCollected        = 0;
-
-    void                    Awake()
+    protected override void Awake()
     {
         cMasterManager.GetInstance().m_FreeGiftManager.m_LlamaPodScreen = this;
     }
 
-    /// <summary>
-    /// As the other screens, nothing is awarded on the first enable (before the screen is shown).
-    /// </summary>
-    public override void    OnEnable()
+    protected override bool IsLlamaPod()
     {
-        if(m_bInitialised == true)
-        {
-            m_CoinsCollected    = 0;
-
-            int reward;
-            cFreeGiftManager freeGiftManager = cMasterManager.GetInstance().m_FreeGiftManager;
-            freeGiftManager.GetGiftReward(out reward);
-            freeGiftManager.AwardFreeGiftCoins(reward, true);
-
-            if(m_RewardText != null)
-            {
-                m_RewardText.SetText(reward.ToString());
-            }
-        }
-
-        base.OnEnable();
-    }
-
-    public void             CoinCollected()
-    {
-        m_CoinsCollected++;
-        cAudioManager.GetInstance().TryPlaySound(cAudioManager.eSound.COLLECT_COIN, null);
+        return true;
     }
 }
