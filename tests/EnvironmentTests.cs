@@ -22,7 +22,8 @@ public class EnvironmentTests : SceneTest
         }
     }
 
-    // Job 1: only unlocked environments come up, under the manager; the same type is restarted, a new one replaces it; OnGameStart reaches it.
+    // Job 1 and the no-repeat rule: only unlocked environments come up, under the manager, never the same twice in a row
+    // (two unlocked); the same type is restarted, a new one replaces it; OnGameStart reaches it.
     [Fact]
     public void EnvironmentsComeFromTheUnlockedOnes()
     {
@@ -38,10 +39,13 @@ public class EnvironmentTests : SceneTest
         Master.m_PlayerSave.GetSaveData().m_EnvironmentsUnlocked[(int)cEnvironmentManager.eEnvironmentType.ENVIRONMENT_SNOW] = true;
         Env.UpdateAvailableEnvironments();
         HashSet<string> seen = new HashSet<string>();
-        for (int i = 0; i < 6; i++)
+        string previous = Current();
+        for (int i = 0; i < 8; i++)
         {
             Env.Restart();
-            seen.Add(Current());
+            Assert.NotEqual(previous, Current());
+            previous = Current();
+            seen.Add(previous);
         }
         Assert.Equal(new HashSet<string> { "Environment_ENVIRONMENT_SPACE", "Environment_ENVIRONMENT_SNOW" }, seen);
         Assert.False(first);
@@ -76,9 +80,9 @@ public class EnvironmentTests : SceneTest
         }
     }
 
-    // Rule: with everything unlocked every type comes up and never twice in a row.
+    // Rule: forced unlocking brings every type, never twice in a row.
     [Fact]
-    public void EnvironmentNeverRepeatsImmediately()
+    public void EnvironmentForceUnlockAllBringsEveryType()
     {
         Build();
         Env.m_ForceUnlockAllEnvironments = true;
@@ -120,6 +124,7 @@ public class EnvironmentTests : SceneTest
         Assert.Equal(Vector3.zero, Env.GetWorldPosition(new Vector2(540f, 1920f * 3f)));
 
         Assert.False(Env.IsOffScreen(centre));
+        Assert.False(Env.IsOffScreen(Env.GetWorldPosition(new Vector2(540f, 1800f))));
         Assert.True(Env.IsOffScreen(new Vector3(Env.m_Right.x + 1f, 0f, 0f)));
         Assert.True(Env.IsOffScreen(new Vector3(Env.m_Left.x - 1f, 0f, 0f)));
         Assert.True(Env.IsOffScreen(new Vector3(0f, 0f, Env.m_Top.z + 1f)));

@@ -29,6 +29,7 @@ public class PickupTests : SceneTest
         return go.AddComponent<BoxCollider>();
     }
 
+    // Spawns a weapon box and shoots it into a star.
     void ShootBox(int seed)
     {
         Random.InitState(seed);
@@ -72,22 +73,21 @@ public class PickupTests : SceneTest
     public void ShotBoxBecomesAStarThatThePlayerCollects()
     {
         Play();
-        ShootBox(3);
+        ShootBox(2);
+        Assert.Equal(W.DOUBLE_SPIT, Pickup.GetWeaponType());
         Assert.True(!Pickup.m_Box.activeSelf && Pickup.m_Stars.Any(s => s.m_Star.activeSelf) && Playing("CLUSTER_BOMB_SMALL_EXPLOSION"));
         float z = At.z;
         Frames(10);
         Assert.True(At.z < z - 0.5f);
 
-        W weapon = Pickup.GetWeaponType();
         Random.InitState(0); // its first value is under the VO's chance of 0.75
         Touch(Pickup, Scene.Player);
         Assert.False(Up(Pickup));
-        Assert.False(Scene.Player.IsPickupUseful(Pickup));
-        Assert.True(Playing("COLLECT_POWERUP"));
-        Assert.Equal(weapon != W.BUBBLEGUM_SHIELD && weapon != W.COIN_MAGNET, Playing("VO_LLAMA_POWERUP_EQUIP"));
-        Assert.True(Master.m_PlayerSave.GetSaveData().m_WeaponsUsed[(int)weapon]);
+        Assert.Equal(W.DOUBLE_SPIT, Scene.Player.GetWeaponScript().GetWeaponType());
+        Assert.True(Playing("COLLECT_POWERUP") && Playing("VO_LLAMA_POWERUP_EQUIP"));
+        Assert.True(Master.m_PlayerSave.GetSaveData().m_WeaponsUsed[(int)W.DOUBLE_SPIT]);
         Assert.Contains(Scene.Player.GetComponentsInChildren<cPooledObject>(), p => p.gameObject.activeSelf);
-        Assert.Equal(weapon, Master.m_WeaponManager.GetLastWeaponCollected());
+        Assert.Equal(W.DOUBLE_SPIT, Master.m_WeaponManager.GetLastWeaponCollected());
         Assert.True(Master.m_UIManager.IsPageActive(cPage.ePage.WEAPON_NAME_SCREEN));
         Assert.True(Master.m_TutorialManager.IsTutorialCompleted(cTutorialManager.eTutorialIndex.TUTORIAL_POWERUP));
         Assert.Equal(1, Stat(S.POWERUP_COLLECTED));
