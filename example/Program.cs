@@ -40,7 +40,6 @@ public static class Program
         }
 
         master.m_GameManager.StartState(cGameManager.eState.PLAYING, false);
-        master.m_EnvironmentManager.Restart();
         for (int frame = 1; frame <= 180; frame++)
         {
             Engine.Frame(1f / 30f);

@@ -28,7 +28,7 @@ public class EnvironmentTests : SceneTest
     public void EnvironmentsComeFromTheUnlockedOnes()
     {
         Build();
-        Env.Restart();
+        Master.m_GameManager.StartState(cGameManager.eState.PLAYING, false);
         cEnvironment first = Env.GetCurrentEnvironment();
         Assert.Equal("Environment_ENVIRONMENT_SPACE", Current());
         Assert.Same(Env.transform, first.transform.parent);

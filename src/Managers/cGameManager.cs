@@ -100,6 +100,9 @@ public class cGameManager : MonoBehaviour
 		{
 			m_Score = 0;
 			master.m_PlayerSave.GetSaveData().ResetRunStats();
+			// A run brings up the next environment.
+			master.m_EnvironmentManager.Restart();
+			master.m_EnvironmentManager.OnGameStart();
 		}
 		else if( state == eState.LLAMA_POD )
 		{
