@@ -1,13 +1,30 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
-/// The start: builds the scene, brings up the title state through the transition, runs frames and
-/// prints what the scripts do.
+/// The start: builds the scene, brings up the title state through the transition, plays a run in
+/// which a weapon pickup is shot and collected, shows the results, and prints what the scripts do.
 /// </summary>
 public static class Program
 {
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Engine.Frame(1f / 30f);
+            Thread.Sleep(2);
+        }
+    }
+
+    static Collider Tagged(string tag)
+    {
+        GameObject go = new GameObject(tag);
+        go.tag = tag;
+        return go.AddComponent<BoxCollider>();
+    }
+
     public static int Main(string[] args)
     {
         int errors = 0;
@@ -22,32 +39,44 @@ public static class Program
         string dataPath = Path.Combine(Path.GetTempPath(), "llama-example-" + Guid.NewGuid().ToString("N"));
         Scene scene = Scene.Build(dataPath);
         cMasterManager master = cMasterManager.GetInstance();
+        cGameManager game = master.m_GameManager;
+        cUIManager ui = master.m_UIManager;
         Engine.Frame(0f);
-        Console.WriteLine("State: " + master.m_GameManager.GetState());
+        Console.WriteLine("Woke in state " + game.GetState() + "; next free gift in " + master.m_FreeGiftManager.GetTimeTillNextFreeGift() + " s");
 
-        master.m_GameManager.StartState(cGameManager.eState.TITLE_SCREEN, true);
-        Console.WriteLine("Transition page up: " + master.m_UIManager.IsPageActive(cPage.ePage.TRANSITION_SCREEN));
-        for (int frame = 1; frame <= 90; frame++)
+        game.StartState(cGameManager.eState.TITLE_SCREEN, true);
+        for (int frame = 15; frame <= 60; frame += 15)
         {
-            Engine.Frame(1f / 30f);
-            if (frame % 15 == 0)
-            {
-                Console.WriteLine("Frame " + frame + ": state " + master.m_GameManager.GetState()
-                    + ", title page " + master.m_UIManager.IsPageActive(cPage.ePage.TITLE_SCREEN)
-                    + ", transition page " + master.m_UIManager.IsPageActive(cPage.ePage.TRANSITION_SCREEN)
-                    + ", next gift in " + master.m_FreeGiftManager.GetTimeTillNextFreeGift() + " s");
-            }
+            Frames(15);
+            Console.WriteLine("Frame " + frame + ": state " + game.GetState() + ", title page " + ui.IsPageActive(cPage.ePage.TITLE_SCREEN)
+                + ", transition page " + ui.IsPageActive(cPage.ePage.TRANSITION_SCREEN));
         }
 
-        master.m_GameManager.StartState(cGameManager.eState.PLAYING, false);
-        for (int frame = 1; frame <= 180; frame++)
+        game.StartState(cGameManager.eState.PLAYING, false);
+        Console.WriteLine("Run started in " + master.m_EnvironmentManager.GetCurrentEnvironment().name);
+        while (!scene.WeaponPickup.gameObject.activeSelf)
         {
-            Engine.Frame(1f / 30f);
+            Frames(1);
         }
-        Console.WriteLine("Playing: weapon pickup active " + scene.WeaponPickup.gameObject.activeSelf
-            + ", bomb pickup active " + scene.BombPickup.gameObject.activeSelf
-            + ", player weapon " + master.m_CharacterManager.m_CharacterController.GetWeaponScript().GetWeaponType()
-            + ", environment " + master.m_EnvironmentManager.GetCurrentEnvironment().name);
+        Console.WriteLine("A weapon box of " + scene.WeaponPickup.GetWeaponType() + " crosses the screen");
+        Frames(10);
+        scene.WeaponPickup.SendMessage("OnTriggerEnter", Tagged("PlayerProjectile"));
+        Console.WriteLine("Shot: the box breaks into a star");
+        scene.WeaponPickup.SendMessage("OnTriggerEnter", scene.Player.GetComponent<Collider>());
+        Frames(1);
+        Console.WriteLine("Collected " + scene.WeaponPickup.GetWeaponType() + ": the player's spit weapon is " + scene.Player.GetWeaponScript().GetWeaponType()
+            + ", weapon name page " + ui.IsPageActive(cPage.ePage.WEAPON_NAME_SCREEN));
+
+        game.m_Score = 30000;
+        cSaveDataComponent_Player.GetInstance().GetSaveData().m_LlamaPodPendingScore = 30000;
+        ui.m_ResultsScreen.m_PlayerScore = 30000;
+        ui.m_ResultsScreen.m_PlayerScoreUnranked = 30000;
+        game.StartState(cGameManager.eState.RESULTS, true);
+        Frames(150);
+        Console.WriteLine("Results: state " + game.GetState() + ", score shown " + ui.m_ResultsScreen.m_ScoreText.text
+            + ", llama pod bar " + ui.m_ResultsScreen.m_LlamaPodProgressBar.sizeDelta.x);
+        Frames(60);
+        Console.WriteLine("Then: state " + game.GetState() + ", coins " + cSaveDataComponent_Player.GetInstance().GetCurrency());
 
         Engine.Reset();
         Directory.Delete(dataPath, true);
