@@ -6,7 +6,8 @@ using UnityEngine;
 /// </summary>
 public class cOnlineChecker : MonoBehaviour
 {
-	public string m_CheckURL = "http://www.google.com";
+	// The address to check, set in the scene.
+	public string m_CheckURL = "";
 
 	private bool m_bLastCheckFailed = false;
 
