@@ -15,4 +15,20 @@ public class StartTests : SceneTest
         Assert.False(Master.m_UIManager.IsPageActive(cPage.ePage.TRANSITION_SCREEN));
         Assert.Empty(Errors);
     }
+
+    /// <summary>A state asked for while the transition is still going out is reached all the same.</summary>
+    [Fact]
+    public void StateAskedDuringTheOutAnimationIsReached()
+    {
+        Build();
+        Master.m_GameManager.StartState(cGameManager.eState.TITLE_SCREEN, true);
+        Frames(20);
+        Assert.Equal(cGameManager.eState.TITLE_SCREEN, Master.m_GameManager.GetState());
+        Assert.True(Master.m_UIManager.IsPageActive(cPage.ePage.TRANSITION_SCREEN));
+        Master.m_GameManager.StartState(cGameManager.eState.PLAYING, true);
+        Frames(90);
+        Assert.Equal(cGameManager.eState.PLAYING, Master.m_GameManager.GetState());
+        Assert.False(Master.m_UIManager.IsPageActive(cPage.ePage.TRANSITION_SCREEN));
+        Assert.Empty(Errors);
+    }
 }

@@ -56,6 +56,8 @@ public class cGameManager : MonoBehaviour
 		{
 			m_PendingState = state;
 			m_bWaitingForTransition = true;
+			// A transition still going out is shown afresh, so that it comes back to ContinueFromTransition.
+			cMasterManager.GetInstance().m_UIManager.HidePage( cPage.ePage.TRANSITION_SCREEN, false );
 			cMasterManager.GetInstance().m_UIManager.ShowPage( cPage.ePage.TRANSITION_SCREEN );
 		}
 		else
