@@ -227,4 +227,18 @@ public class WeaponStoreTests : SceneTest
         Assert.Equal(-1, cMasterManager.HavePaySuccessGoodId);
         Assert.Equal(4, Equipped);
     }
+
+    // A pay success kept from the last session is granted when the next scene wakes, on top of the saved data.
+    [Fact]
+    public void KeptPaySuccessIsGrantedOnTheSavedData()
+    {
+        Build();
+        Master.m_PlayerSave.AddCurrency(500, true);
+        Engine.Reset();
+        cMasterManager.HavePaySuccessGoodId = 4;
+        Build();
+        Assert.Equal(500, Coins);
+        Assert.Equal(4, Equipped);
+        Assert.Equal(-1, cMasterManager.HavePaySuccessGoodId);
+    }
 }

@@ -7,7 +7,7 @@ namespace ElneRex.SaveData
 {
 	/// <summary>
 	/// Writes each cSaveDataComponent on its GameObject to <persistentDataPath>/<ComponentTypeName>.xml
-	/// and reads them back on start.
+	/// and reads them back when it wakes.
 	/// </summary>
 	public class cSaveDataManager : MonoBehaviour
 	{
@@ -18,17 +18,15 @@ namespace ElneRex.SaveData
 			return m_Instance;
 		}
 
+		/// <summary>
+		/// Wakes before the save components on its GameObject: each saved file is handed to its
+		/// component before the component's own Awake would make fresh data, then the components
+		/// get their Load message.
+		/// </summary>
 		private void Awake()
 		{
 			m_Instance = this;
-		}
 
-		/// <summary>
-		/// Runs after the components' Awake made fresh data: loaded data replaces it, then the
-		/// components get their Load message.
-		/// </summary>
-		private void Start()
-		{
 			cSaveDataComponent[] components = GetComponents<cSaveDataComponent>();
 			for( int i = 0; i < components.Length; i++ )
 			{
@@ -40,7 +38,9 @@ namespace ElneRex.SaveData
 
 				try
 				{
-					XmlSerializer serializer = new XmlSerializer( components[ i ].GetBaseSaveData().GetType() );
+					// The data class is the one nested in the component, e.g. cSaveDataPlayer.
+					Type dataType = Array.Find( components[ i ].GetType().GetNestedTypes(), t => t.IsSubclassOf( typeof( cSaveData ) ) );
+					XmlSerializer serializer = new XmlSerializer( dataType );
 					object data;
 					using( FileStream stream = File.OpenRead( path ) )
 					{
