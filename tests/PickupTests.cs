@@ -171,6 +171,11 @@ public class PickupTests : SceneTest
         Scene.Clamburglar.gameObject.SetActive(true);
         Touch(Pickup, Scene.Clamburglar);
         Assert.False(Up(Pickup));
+        for (int seed = 3; Pickup.GetWeaponType() == weapon; seed++)
+        {
+            Random.InitState(seed);
+            Pickup.Spawn();
+        }
 
         Bomb.Spawn();
         Touch(Bomb, Scene.Player);

@@ -12,7 +12,9 @@ public class cClamburglarBehaviour : cEnemyBehaviour, ICoinMagnet
     // Delay between the stars burst out, one after another.
     public float m_SpaffDelay = 0.1f;
 
+    // The stars taken, each with the weapon it held then (the pickup may be spawned again meanwhile).
     private List<cWeaponPickup> m_Pickups = new List<cWeaponPickup>();
+    private List<cWeaponManager.eWeapons> m_PickupWeapons = new List<cWeaponManager.eWeapons>();
 
     void OnEnable()
     {
@@ -32,10 +34,8 @@ public class cClamburglarBehaviour : cEnemyBehaviour, ICoinMagnet
     /// </summary>
     public void CollectPickup(cWeaponPickup pickup)
     {
-        if (!m_Pickups.Contains(pickup))
-        {
-            m_Pickups.Add(pickup);
-        }
+        m_Pickups.Add(pickup);
+        m_PickupWeapons.Add(pickup.GetWeaponType());
 
         pickup.gameObject.SetActive(false);
     }
@@ -46,10 +46,11 @@ public class cClamburglarBehaviour : cEnemyBehaviour, ICoinMagnet
         {
             for (int i = 0; i < m_Pickups.Count; ++i)
             {
-                m_Pickups[i].Spaff(transform.position, m_Pickups[i].GetWeaponType(), i * m_SpaffDelay);
+                m_Pickups[i].Spaff(transform.position, m_PickupWeapons[i], i * m_SpaffDelay);
             }
 
             m_Pickups.Clear();
+            m_PickupWeapons.Clear();
         }
 
         base.Kill();
