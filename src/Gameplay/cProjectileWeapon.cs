@@ -9,14 +9,4 @@ public class cProjectileWeapon : cWeapon
     {
         m_Projectile = projectile;
     }
-
-    protected override cAudioManager.eSound GetFireSound()
-    {
-        if (m_Projectile == cWeaponManager.eProjectiles.LIGHTNING)
-        {
-            return cAudioManager.eSound.LIGHTNING_BOLT;
-        }
-
-        return base.GetFireSound();
-    }
 }

@@ -8,6 +8,8 @@ public static class SDKManager
 
 	public static void Init()
 	{
+		// A new scene has no payment under way.
+		m_PendingGoodId = -1;
 		JKSDK.Instance.Init();
 		JKSDK.Instance.setPayListener( OnPaySuccess, OnPayEnded, OnPayEnded, null );
 	}

@@ -49,7 +49,7 @@ public class cSaveDataComponent_Player : cSaveDataComponent
 		public bool[] m_WeaponsUsed = new bool[ 32 ];
 
 		public int m_LlamaPodProgress;
-		// The score still to be added to the pod's progress: the run's score, set when a run ends.
+		// The score still to be added to the pod's progress: the run's score, set by what ends the run.
 		public int m_LlamaPodPendingScore;
 
 		// -1 until a gift time has been kept, then 0.

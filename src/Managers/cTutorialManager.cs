@@ -15,8 +15,8 @@ public class cTutorialManager : MonoBehaviour
 		TUTORIAL_COUNT,
 	}
 
-	// TUTORIAL_NONE: the pod tutorial's state is not worked out yet, and the results count-up waits on it.
-	// It leaves NONE once the pod tutorial is activated (IN_PROGRESS) or found completed (COMPLETED); both let the count run.
+	// TUTORIAL_NONE: the pod tutorial is neither activated nor completed yet, and the results count-up waits on it.
+	// The results screen activates it before counting (IN_PROGRESS), or finds it completed (COMPLETED); both let the count run.
 	public enum eLlamaPodTutorialState
 	{
 		TUTORIAL_NONE,
@@ -25,7 +25,6 @@ public class cTutorialManager : MonoBehaviour
 	}
 
 	private bool[] m_ActiveTutorials = new bool[ (int)eTutorialIndex.TUTORIAL_COUNT ];
-	private eLlamaPodTutorialState m_LlamaPodState = eLlamaPodTutorialState.TUTORIAL_NONE;
 
 	void Awake()
 	{
@@ -37,20 +36,9 @@ public class cTutorialManager : MonoBehaviour
 	/// </summary>
 	public void ActivateTutorial( eTutorialIndex tutorial )
 	{
-		if( IsTutorialCompleted( tutorial ) )
+		if( !IsTutorialCompleted( tutorial ) )
 		{
-			if( tutorial == eTutorialIndex.TUTORIAL_LLAMAPOD )
-			{
-				m_LlamaPodState = eLlamaPodTutorialState.TUTORIAL_COMPLETED;
-			}
-			return;
-		}
-
-		m_ActiveTutorials[ (int)tutorial ] = true;
-
-		if( tutorial == eTutorialIndex.TUTORIAL_LLAMAPOD )
-		{
-			m_LlamaPodState = eLlamaPodTutorialState.TUTORIAL_IN_PROGRESS;
+			m_ActiveTutorials[ (int)tutorial ] = true;
 		}
 	}
 
@@ -58,11 +46,6 @@ public class cTutorialManager : MonoBehaviour
 	{
 		m_ActiveTutorials[ (int)tutorial ] = false;
 		cSaveDataComponent_Player.GetInstance().GetSaveData().m_TutorialsCompleted[ (int)tutorial ] = true;
-
-		if( tutorial == eTutorialIndex.TUTORIAL_LLAMAPOD )
-		{
-			m_LlamaPodState = eLlamaPodTutorialState.TUTORIAL_COMPLETED;
-		}
 	}
 
 	public bool IsTutorialActive( eTutorialIndex tutorial )
@@ -82,11 +65,11 @@ public class cTutorialManager : MonoBehaviour
 
 	public eLlamaPodTutorialState GetCurrentLlamaPodState()
 	{
-		if( m_LlamaPodState == eLlamaPodTutorialState.TUTORIAL_NONE && IsTutorialCompleted( eTutorialIndex.TUTORIAL_LLAMAPOD ) )
+		if( IsTutorialCompleted( eTutorialIndex.TUTORIAL_LLAMAPOD ) )
 		{
-			m_LlamaPodState = eLlamaPodTutorialState.TUTORIAL_COMPLETED;
+			return eLlamaPodTutorialState.TUTORIAL_COMPLETED;
 		}
 
-		return m_LlamaPodState;
+		return IsTutorialActive( eTutorialIndex.TUTORIAL_LLAMAPOD ) ? eLlamaPodTutorialState.TUTORIAL_IN_PROGRESS : eLlamaPodTutorialState.TUTORIAL_NONE;
 	}
 }
