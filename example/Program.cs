@@ -36,6 +36,8 @@ public static class Program
             }
         };
 
+        // Seeded so that each start plays the same run.
+        UnityEngine.Random.InitState(7);
         string dataPath = Path.Combine(Path.GetTempPath(), "llama-example-" + Guid.NewGuid().ToString("N"));
         Scene scene = Scene.Build(dataPath);
         cMasterManager master = cMasterManager.GetInstance();

@@ -37,10 +37,18 @@ public sealed class TestServer : IDisposable
             {
                 Pages.TryGetValue(context.Request.Url.AbsolutePath, out body);
             }
-            context.Response.StatusCode = body == null ? 404 : 200;
-            byte[] bytes = Encoding.UTF8.GetBytes(body ?? "");
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            try
+            {
+                context.Response.StatusCode = body == null ? 404 : 200;
+                byte[] bytes = Encoding.UTF8.GetBytes(body ?? "");
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+            catch (Exception)
+            {
+                // The server was closed while answering.
+                return;
+            }
         }
     }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, Type> s_Classes = new Dictionary<string, Type>
 		{
 			{ "com.bridelio.unityCall.UnityCallImpl", typeof(com.bridelio.unityCall.UnityCallImpl) },
-			{ "com.unity3d.player.UnityPlayer", typeof(UnityPlayerStandIn) },
 		};
 
 		protected Type m_Class;
@@ -42,16 +41,6 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args)
 		{
 			return Convert<T>(Dispatch(m_Object, methodName, args));
-		}
-
-		public void CallStatic(string methodName, params object[] args)
-		{
-			Dispatch(null, methodName, args);
-		}
-
-		public T CallStatic<T>(string methodName, params object[] args)
-		{
-			return Convert<T>(Dispatch(null, methodName, args));
 		}
 
 		// A missing field answers null (an empty string for a string).
@@ -100,11 +89,6 @@ namespace UnityEngine
 			if (typeof(T) == typeof(AndroidJavaObject) && !(value is AndroidJavaObject))
 				return (T)(object)new AndroidJavaObject(value);
 			return (T)value;
-		}
-
-		// com.unity3d.player.UnityPlayer: no fields, so every static answers null or empty.
-		class UnityPlayerStandIn
-		{
 		}
 	}
 

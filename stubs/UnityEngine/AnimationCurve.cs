@@ -12,8 +12,6 @@ namespace UnityEngine
 		public float inTangent;
 		public float outTangent;
 
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			this.time = time;
@@ -43,30 +41,6 @@ namespace UnityEngine
 		public int length { get { return m_Keys.Count; } }
 
 		public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-		public int AddKey(Keyframe key)
-		{
-			int i = 0;
-			while (i < m_Keys.Count && m_Keys[i].time < key.time)
-				i++;
-			if (i < m_Keys.Count && m_Keys[i].time == key.time)
-				return -1;
-			m_Keys.Insert(i, key);
-			return i;
-		}
-
-		// Smooth tangent: the slope between the neighbours of the new key.
-		public int AddKey(float time, float value)
-		{
-			int i = AddKey(new Keyframe(time, value));
-			if (i < 0 || m_Keys.Count < 2)
-				return i;
-			Keyframe prev = m_Keys[Math.Max(i - 1, 0)];
-			Keyframe next = m_Keys[Math.Min(i + 1, m_Keys.Count - 1)];
-			float slope = (next.value - prev.value) / (next.time - prev.time);
-			m_Keys[i] = new Keyframe(time, value, slope, slope);
-			return i;
-		}
 
 		public float Evaluate(float time)
 		{

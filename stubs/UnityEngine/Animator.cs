@@ -57,7 +57,6 @@ namespace UnityEngine
 		}
 
 		public void SetTrigger(string name) { m_PendingTriggers.Add(name); }
-		public void ResetTrigger(string name) { m_PendingTriggers.Remove(name); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{

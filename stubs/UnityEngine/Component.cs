@@ -72,7 +72,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Engine.StartCoroutine(this, routine, null);
+            return Engine.StartCoroutine(this, routine);
         }
 
         public Coroutine StartCoroutine(string methodName)
@@ -83,40 +83,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null), methodName);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                routine.m_Done = true;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.s_Coroutines)
-            {
-                if (ReferenceEquals(co.m_Owner, this) && co.m_Routine == routine)
-                    co.m_Done = true;
-            }
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in Engine.s_Coroutines)
-            {
-                if (ReferenceEquals(co.m_Owner, this) && co.m_MethodName == methodName)
-                    co.m_Done = true;
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in Engine.s_Coroutines)
-            {
-                if (ReferenceEquals(co.m_Owner, this))
-                    co.m_Done = true;
-            }
+            return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null));
         }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static void Log(object message) { Application.Post(Text(message), Trace(), LogType.Log); }
         public static void LogWarning(object message) { Application.Post(Text(message), Trace(), LogType.Warning); }
         public static void LogError(object message) { Application.Post(Text(message), Trace(), LogType.Error); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 
         public static void LogException(Exception exception)
         {

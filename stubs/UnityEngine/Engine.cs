@@ -141,7 +141,7 @@ namespace UnityEngine
                 IEnumerator routine = method.Invoke(target, args) as IEnumerator;
                 MonoBehaviour behaviour = target as MonoBehaviour;
                 if (routine != null && behaviour != null)
-                    StartCoroutine(behaviour, routine, null);
+                    StartCoroutine(behaviour, routine);
             }
             catch (TargetInvocationException e)
             {
@@ -203,7 +203,7 @@ namespace UnityEngine
 
         // ---- Coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
                 return null;
@@ -212,7 +212,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine(owner, routine, methodName);
+            Coroutine co = new Coroutine(owner, routine);
             s_Coroutines.Add(co);
             Advance(co);
             return co;
@@ -253,9 +253,6 @@ namespace UnityEngine
                 }
                 co.m_Wait = wait;
                 co.m_WaitFrame = Time.frameCount;
-                WaitForSeconds seconds = wait as WaitForSeconds;
-                if (seconds != null)
-                    co.m_WaitUntil = Time.time + seconds.m_Seconds;
                 return;
             }
         }
@@ -267,8 +264,6 @@ namespace UnityEngine
                 return endOfFrame;
             if (endOfFrame || Time.frameCount <= co.m_WaitFrame)
                 return false;
-            if (wait is WaitForSeconds)
-                return Time.time >= co.m_WaitUntil;
             AsyncOperation operation = wait as AsyncOperation;
             if (operation != null)
                 return operation.isDone;

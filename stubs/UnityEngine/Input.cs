@@ -25,7 +25,6 @@ namespace UnityEngine
 		}
 
 		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 		public static Vector3 mousePosition { get; set; }
 
 		public static Touch GetTouch(int index)

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Object (null-on-destroy, Destroy, Instantiate, FindObjectOfType).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -98,14 +97,6 @@ namespace UnityEngine
             foreach (Object o in Engine.FindAll(type, true))
                 return o;
             return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> found = new List<T>();
-            foreach (Object o in Engine.FindAll(typeof(T), false))
-                found.Add((T)o);
-            return found.ToArray();
         }
     }
 }

@@ -14,11 +14,6 @@ namespace UnityEngine
 		// Host setting (not Unity API): the folder that holds "Resources/".
 		public static string root = ".";
 
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (systemTypeInstance != null && !systemTypeInstance.IsAssignableFrom(typeof(AudioClip)))
