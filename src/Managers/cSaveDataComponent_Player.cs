@@ -52,9 +52,7 @@ public class cSaveDataComponent_Player : cSaveDataComponent
 		// The score still to be added to the pod's progress: the run's score, set by what ends the run.
 		public int m_LlamaPodPendingScore;
 
-		// -1 until a gift time has been kept, then 0.
-		public int m_FreeGiftRecord = -1;
-		// Unix seconds (UTC) of the last kept gift time.
+		// Unix seconds (UTC) of the last kept gift time; 0 until one is kept.
 		public long m_FreeGiftTime;
 		public int m_FreeGiftStep = -1;
 
@@ -114,8 +112,8 @@ public class cSaveDataComponent_Player : cSaveDataComponent
 		/// </summary>
 		public void GetLastFreeGiftData( out int giftRecord, out int secondsSinceGift, out int intervalStep )
 		{
-			giftRecord = m_FreeGiftRecord;
-			secondsSinceGift = ( m_FreeGiftRecord == -1 ) ? 0 : (int)( GetUnixTime() - m_FreeGiftTime );
+			giftRecord = ( m_FreeGiftTime == 0 ) ? -1 : 0;
+			secondsSinceGift = ( m_FreeGiftTime == 0 ) ? 0 : (int)( GetUnixTime() - m_FreeGiftTime );
 			intervalStep = m_FreeGiftStep;
 		}
 
@@ -124,7 +122,6 @@ public class cSaveDataComponent_Player : cSaveDataComponent
 		/// </summary>
 		public void SetLastFreeGiftData( int intervalStep )
 		{
-			m_FreeGiftRecord = 0;
 			m_FreeGiftTime = GetUnixTime();
 			m_FreeGiftStep = intervalStep;
 		}
