@@ -96,7 +96,7 @@ public class cCharacterController : MonoBehaviour, ICoinMagnet
     {
         if ((int)weapon < cWeaponPickup.NUM_SPIT_WEAPONS)
         {
-            GetWeaponScript().SetType(weapon, fDuration);
+            GetWeaponScript().SetType(weapon, 0.0f);
         }
         else if (weapon == cWeaponManager.eWeapons.LIGHTNING_CLONES)
         {

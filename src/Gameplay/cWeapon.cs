@@ -11,26 +11,12 @@ public class cWeapon : MonoBehaviour
     // Shots per second, rolled between x and y for each shot.
     public Vector2 m_SpawnRate = Vector2.one;
 
-    private cWeaponManager.eWeapons m_PreviousWeaponType;
-    private float m_fTypeTimer;
     private float m_fOverrideFireRate = 1.0f;
     private bool m_bFiring;
     private float m_fFireTimer;
 
     protected void Update()
     {
-        // A timed type counts down while the game is playing.
-        if (m_fTypeTimer > 0.0f && cMasterManager.GetInstance().m_GameManager.GetState() == cGameManager.eState.PLAYING)
-        {
-            m_fTypeTimer -= Time.deltaTime;
-
-            if (m_fTypeTimer <= 0.0f)
-            {
-                m_fTypeTimer = 0.0f;
-                m_WeaponType = m_PreviousWeaponType;
-            }
-        }
-
         if (m_bFiring)
         {
             m_fFireTimer -= Time.deltaTime;
@@ -49,18 +35,12 @@ public class cWeapon : MonoBehaviour
     }
 
     /// <summary>
-    /// A positive fDuration makes the type last that many seconds of play, then the weapon goes back
-    /// to the untimed type it had; 0 keeps the type.
+    /// fDelay: the time to the next shot of the new type.
     /// </summary>
-    public void SetType(cWeaponManager.eWeapons weapon, float fDuration)
+    public void SetType(cWeaponManager.eWeapons weapon, float fDelay)
     {
-        if (m_fTypeTimer <= 0.0f)
-        {
-            m_PreviousWeaponType = m_WeaponType;
-        }
-
         m_WeaponType = weapon;
-        m_fTypeTimer = fDuration;
+        m_fFireTimer = fDelay;
     }
 
     /// <summary>
