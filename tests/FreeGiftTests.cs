@@ -1,4 +1,3 @@
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -115,11 +114,7 @@ public class FreeGiftTests : SceneTest
         {
             server.Pages["/tweakables.xml"] = "<tweakables><freeGiftInterval_0>60</freeGiftInterval_0><giftSetWeight_1>5</giftSetWeight_1></tweakables>";
             Build(server.Url);
-            for (int i = 0; i < 200 && Gifts.m_FreeGiftTimeIntervals[0] != 60; i++)
-            {
-                Thread.Sleep(5);
-                Frames(1);
-            }
+            PollUntil(() => Gifts.m_FreeGiftTimeIntervals[0] == 60);
             Assert.Equal(new[] { 60, 1800, 3600 }, Gifts.m_FreeGiftTimeIntervals);
             Assert.Equal(3f, Gifts.m_FreeGiftSets[0].m_Weighting);
             Assert.Equal(5f, Gifts.m_FreeGiftSets[1].m_Weighting);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using P = cPage.ePage;
@@ -15,12 +14,6 @@ public class PagesTests : SceneTest
     bool Up(P page) => Master.m_UIManager.IsPageActive(page);
     void Show(P page) => Master.m_UIManager.ShowPage(page);
     void Hide(P page) => Master.m_UIManager.HidePage(page, false);
-
-    static void PollUntil(System.Func<bool> done)
-    {
-        for (int i = 0; i < 200 && !done(); i++) { Thread.Sleep(5); Frames(1); }
-        Assert.True(done());
-    }
 
     static void Cutout(Material fx, float xMin, float yMin, float xMax, float yMax)
     {

@@ -41,6 +41,17 @@ public abstract class SceneTest : IDisposable
         }
     }
 
+    /// <summary>Runs frames, a little apart, until done holds (a second at most), as a download needs.</summary>
+    protected static void PollUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 200 && !done(); i++)
+        {
+            System.Threading.Thread.Sleep(5);
+            Frames(1);
+        }
+        Assert.True(done());
+    }
+
     void OnLog(string condition, string stackTrace, LogType type)
     {
         if (type == LogType.Exception || type == LogType.Error || type == LogType.Assert)
