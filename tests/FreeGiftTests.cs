@@ -110,7 +110,7 @@ public class FreeGiftTests : SceneTest
     [Fact]
     public void RemoteTweakablesOverrideTheKeysTheyHold()
     {
-        using (TestServer server = new TestServer())
+        using (LocalServer server = new LocalServer())
         {
             server.Pages["/tweakables.xml"] = "<tweakables><freeGiftInterval_0>60</freeGiftInterval_0><giftSetWeight_1>5</giftSetWeight_1></tweakables>";
             Build(server.Url);

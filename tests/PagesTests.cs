@@ -88,27 +88,30 @@ public class PagesTests : SceneTest
     [Fact]
     public void WaitPageShowsOfflinePopupWhileOffline()
     {
-        using (TestServer server = new TestServer())
+        using (LocalServer server = new LocalServer())
         {
             Build(server.Url);
-            Show(P.PLEASE_WAIT_POPUP);
             PollUntil(() => Up(P.INTERNET_OFFLINE_POPUP));
             Assert.False(Up(P.PLEASE_WAIT_POPUP));
         }
     }
 
-    // The "more_nick_click" billboard (no other) hides the wait popup and goes to the title state.
+    // The game waits with the wait popup up; the "more_nick_click" billboard (no other) hides it and goes to the title state.
     [Fact]
     public void WaitPageBillboardGoesToTitle()
     {
-        using (TestServer server = new TestServer())
+        using (LocalServer server = new LocalServer())
         {
             server.Pages["/online"] = "ok";
             Build(server.Url);
-            Show(P.PLEASE_WAIT_POPUP);
+            Assert.True(Up(P.WAIT_FOR_VELRORO_SCREEN) && Up(P.PLEASE_WAIT_POPUP));
+            PollUntil(() => server.HasAnswered("/online"));
+            Frames(2);
             GameObject wait = Page(P.WAIT_FOR_VELRORO_SCREEN);
             wait.SendMessage("BillboardShowing", "other_scope");
-            Assert.False(Up(P.TRANSITION_SCREEN));
+            Frames(20);
+            Assert.True(Up(P.PLEASE_WAIT_POPUP) && !Up(P.TRANSITION_SCREEN));
+            Assert.Equal(S.WAIT_FOR_VELRORO, Game.GetState());
             wait.SendMessage("BillboardShowing", "more_nick_click");
             Assert.True(!Up(P.PLEASE_WAIT_POPUP) && Up(P.TRANSITION_SCREEN));
             Frames(20);
@@ -187,7 +190,7 @@ public class PagesTests : SceneTest
     [Fact]
     public void PageUpdaterCopiesThenRefreshes()
     {
-        using (TestServer server = new TestServer())
+        using (LocalServer server = new LocalServer())
         {
             server.Pages["/changes.htm"] = "remote";
             Receiver receiver = StartUpdater(server.Url);
@@ -204,7 +207,7 @@ public class PagesTests : SceneTest
     [Fact]
     public void PageUpdaterFailedRefreshKeepsCopy()
     {
-        using (TestServer server = new TestServer())
+        using (LocalServer server = new LocalServer())
         {
             Receiver receiver = StartUpdater(server.Url);
             Scene.PageUpdater.UpdatePage();

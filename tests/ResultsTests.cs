@@ -129,6 +129,40 @@ public class ResultsTests : SceneTest
         Assert.Empty(Errors);
     }
 
+    // Kills score (in a boss fight too); an enemy's touch kills the llama and the results come by themselves with
+    // the run's score counted into the pod and the table; the next run gives the llama back, alive.
+    [Fact]
+    public void RunEndsOnAnEnemysTouchAndItsScoreReachesTheResults()
+    {
+        Build();
+        Save.m_TutorialsCompleted[(int)Tut.TUTORIAL_LLAMAPOD] = true;
+        Master.m_GameManager.StartState(cGameManager.eState.PLAYING, false);
+        for (int i = 0; i < 30; i++)
+        {
+            Object.Instantiate(Scene.Enemy.gameObject).GetComponent<cEnemyBehaviour>().Kill();
+        }
+        Assert.True(Master.m_EnemyManager.IsBossBusy());
+        Assert.Equal(300, Master.m_GameManager.GetScore());
+
+        Scene.Player.SendMessage("OnTriggerEnter", Scene.Enemy.GetComponent<Collider>());
+        Frames(10);
+        Assert.False(UI.IsPageActive(cPage.ePage.TRANSITION_SCREEN));
+        Frames(30);
+        Assert.Equal(cGameManager.eState.RESULTS, Master.m_GameManager.GetState());
+        Frames(20);
+        Assert.Equal("300", Results.m_ScoreText.text);
+        Assert.Equal(45.9f, Results.m_LlamaPodProgressBar.sizeDelta.x, 2);
+        Assert.Equal(300, Save.GetLlamaPodProgress());
+        Assert.Equal(300, cSaveDataComponent_HighScores.GetInstance().GetHighScore(9));
+
+        Master.m_GameManager.StartState(cGameManager.eState.PLAYING, false);
+        Assert.Same(Master.m_CharacterManager.transform, Scene.Llama.transform.parent);
+        Frames(30);
+        Assert.True(Scene.Llama.gameObject.activeSelf && !Scene.Llama.IsDead());
+        Assert.Equal(cGameManager.eState.PLAYING, Master.m_GameManager.GetState());
+        Assert.Empty(Errors);
+    }
+
     // The table is seeded once (times the multiplier, preset names, then AAA) and takes scores at their rank.
     [Fact]
     public void HighScoresAreSeededOnceAndRanked()

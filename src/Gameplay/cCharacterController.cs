@@ -67,6 +67,17 @@ public class cCharacterController : MonoBehaviour, ICoinMagnet
         }
     }
 
+    /// <summary>
+    /// An enemy touching the player kills the equipped llama.
+    /// </summary>
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.gameObject.CompareTag("Enemy") || other.gameObject.CompareTag("EnemyClamburglar"))
+        {
+            cMasterManager.GetInstance().m_CharacterManager.GetEquippedCharacter().GetComponent<cCharacter>().Kill();
+        }
+    }
+
     public cWeapon GetWeaponScript()
     {
         if (m_WeaponScript == null)

@@ -21,6 +21,8 @@ public class cEnemyBehaviour : MonoBehaviour
         }
 
         gameObject.SetActive(false);
+        // Every kill scores, in a boss fight or not.
+        cMasterManager.GetInstance().m_GameManager.m_Score += cMasterManager.GetInstance().m_TweakablesManager.m_ScoreMultiplier;
         cAudioManager.GetInstance().TryPlaySound(cAudioManager.eSound.ENEMY_DESTROYED, null);
         cMasterManager.GetInstance().m_EnemyManager.OnEnemyKilled(this);
     }

@@ -21,6 +21,8 @@ public class cGameManager : MonoBehaviour
 	private eState m_State = eState.WAIT_FOR_VELRORO;
 	private eState m_PendingState;
 	private bool m_bWaitingForTransition = false;
+	// The results screen holds the llama from RESULTS until the game leaves it (or the LLAMA_POD after it).
+	private bool m_bResultsHoldLlama = false;
 
 	void Awake()
 	{
@@ -36,9 +38,25 @@ public class cGameManager : MonoBehaviour
 		uiManager.HidePage( GetPage( m_State ), true );
 		uiManager.ShowPage( GetPage( m_State ) );
 
+		if( m_State == eState.WAIT_FOR_VELRORO )
+		{
+			uiManager.ShowPage( cPage.ePage.PLEASE_WAIT_POPUP );
+		}
+
 		if( m_bWaitingForTransition )
 		{
 			uiManager.ShowPage( cPage.ePage.TRANSITION_SCREEN );
+		}
+	}
+
+	/// <summary>
+	/// A run ends, once, when the equipped llama has died.
+	/// </summary>
+	void Update()
+	{
+		if( m_State == eState.PLAYING && !m_bWaitingForTransition && GetEquippedLlama().IsDead() )
+		{
+			StartState( eState.RESULTS, true );
 		}
 	}
 
@@ -98,13 +116,31 @@ public class cGameManager : MonoBehaviour
 		master.m_UIManager.HidePage( GetPage( m_State ), false );
 		m_State = state;
 
+		if( m_bResultsHoldLlama && state != eState.RESULTS && state != eState.LLAMA_POD )
+		{
+			m_bResultsHoldLlama = false;
+			master.m_UIManager.m_ResultsScreen.RelinquishCharacter();
+		}
+
 		if( state == eState.PLAYING )
 		{
 			m_Score = 0;
+			// A run starts with the llama alive.
+			GetEquippedLlama().Restart();
+			GetEquippedLlama().gameObject.SetActive( true );
 			master.m_PlayerSave.GetSaveData().ResetRunStats();
 			// A run brings up the next environment.
 			master.m_EnvironmentManager.Restart();
 			master.m_EnvironmentManager.OnGameStart();
+		}
+		else if( state == eState.RESULTS )
+		{
+			// The run's score goes to the results screen, the pod and the high-score table.
+			master.m_UIManager.m_ResultsScreen.m_PlayerScore = m_Score;
+			master.m_UIManager.m_ResultsScreen.m_PlayerScoreUnranked = m_Score;
+			master.m_PlayerSave.GetSaveData().m_LlamaPodPendingScore += m_Score;
+			cSaveDataComponent_HighScores.GetInstance().TrySetHighScore( m_Score );
+			m_bResultsHoldLlama = true;
 		}
 		else if( state == eState.LLAMA_POD )
 		{
@@ -113,6 +149,11 @@ public class cGameManager : MonoBehaviour
 		}
 
 		master.m_UIManager.ShowPage( GetPage( state ) );
+	}
+
+	private static cCharacter GetEquippedLlama()
+	{
+		return cMasterManager.GetInstance().m_CharacterManager.GetEquippedCharacter().GetComponent<cCharacter>();
 	}
 
 	private static cPage.ePage GetPage( eState state )

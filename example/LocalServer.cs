@@ -6,15 +6,16 @@ using System.Text;
 using System.Threading;
 
 /// <summary>
-/// A small HTTP server on 127.0.0.1 for the tests: answers each path with its set body, others with 404.
+/// A small HTTP server on 127.0.0.1, standing in for the network that the example and the tests reach: answers each path with its set body, others with 404.
 /// </summary>
-public sealed class TestServer : IDisposable
+public sealed class LocalServer : IDisposable
 {
     readonly HttpListener m_Listener = new HttpListener();
     public readonly Dictionary<string, string> Pages = new Dictionary<string, string>();
+    readonly HashSet<string> m_Answered = new HashSet<string>();
     public readonly string Url;
 
-    public TestServer()
+    public LocalServer()
     {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -43,12 +44,25 @@ public sealed class TestServer : IDisposable
                 byte[] bytes = Encoding.UTF8.GetBytes(body ?? "");
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
+                lock (m_Answered)
+                {
+                    m_Answered.Add(context.Request.Url.AbsolutePath);
+                }
             }
             catch (Exception)
             {
                 // The server was closed while answering.
                 return;
             }
+        }
+    }
+
+    /// <summary>Whether a request for the path has been answered.</summary>
+    public bool HasAnswered(string path)
+    {
+        lock (m_Answered)
+        {
+            return m_Answered.Contains(path);
         }
     }
 
