@@ -771,6 +771,8 @@ public class cAudioManager : MonoBehaviour
             }
         }
         m_bMusicEnabled = bEnabled;
+        cSaveDataComponent_Player.GetInstance().GetSaveData().SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_DISABLED_MUSIC, !bEnabled);
+        ElneRex.SaveData.cSaveDataManager.GetInstance().SaveGame();
     }
 
     /// <summary>
@@ -1041,6 +1043,8 @@ public class cAudioManager : MonoBehaviour
             m_Ambient.Play();
         else
             m_Ambient.Stop();
+        cSaveDataComponent_Player.GetInstance().GetSaveData().SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_DISABLED_SFX, !bEnabled);
+        ElneRex.SaveData.cSaveDataManager.GetInstance().SaveGame();
     }
 
     public bool IsAudioEnabled()

@@ -4,7 +4,6 @@ using UnityEngine;
 using Xunit;
 using S = cAudioManager.eSound;
 using M = cAudioManager.eMusic;
-using P = cSaveDataComponent_Player.ePlayerSettings;
 
 /// <summary>Sound, music and ambient through the scene's cAudioManager, read from its AudioSources.</summary>
 public class AudioTests : SceneTest
@@ -178,14 +177,13 @@ public class AudioTests : SceneTest
         Assert.Null(ambient.clip);
     }
 
-    // Job 4: the player's saved settings switch sound and music off at start.
+    // Job 4: sound and music switched off are saved and stay off after a restart.
     [Fact]
     public void AudioSavedSettingsApplyAtStart()
     {
         Build();
-        Master.m_PlayerSave.GetSaveData().SetPlayerSetting(P.PLAYER_HAS_DISABLED_MUSIC, true);
-        Master.m_PlayerSave.GetSaveData().SetPlayerSetting(P.PLAYER_HAS_DISABLED_SFX, true);
-        ElneRex.SaveData.cSaveDataManager.GetInstance().SaveGame();
+        Audio.ToggleMusicGlobal(false);
+        Audio.ToggleSoundsGlobal(false);
         Engine.Reset();
         Build();
         Assert.False(Audio.IsAudioEnabled() || Audio.IsMusicEnabled());
@@ -214,6 +212,19 @@ public class AudioTests : SceneTest
         Audio.ToggleMusicGlobal(true);
         Assert.Equal(new[] { "Ambient:AMBIENT_0", "Music_1:TITLE_LOOP" }, Playing(""));
         Assert.True(steps.isPlaying);
+    }
+
+    // The listener is paused while the device reports another app's audio playing.
+    [Fact]
+    public void AudioListenerPausesForOtherAudio()
+    {
+        Build();
+        AudioSession.isOtherAudioPlaying = true;
+        Frames(1);
+        Assert.True(AudioListener.pause);
+        AudioSession.isOtherAudioPlaying = false;
+        Frames(1);
+        Assert.False(AudioListener.pause);
     }
 
     // Job 4: a pause holds all but UI sounds, with the ambient and the footsteps; unpausing resumes them.

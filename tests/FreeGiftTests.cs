@@ -82,7 +82,7 @@ public class FreeGiftTests : SceneTest
         Assert.Empty(Errors);
     }
 
-    /// <summary>Shown, the gift and pod screens award a roll; coins routed by CollectCoin are counted on the matching screen.</summary>
+    /// <summary>Shown, the gift and pod screens award a roll, kept after a restart; coins routed by CollectCoin are counted on the matching screen.</summary>
     [Fact]
     public void GiftAndPodScreensAwardAndCountCoins()
     {
@@ -104,6 +104,12 @@ public class FreeGiftTests : SceneTest
         Assert.Equal(1, Counted(Gifts.m_LlamaPodScreen));
         Assert.True(Scene.Audio.IsSoundPlaying(cAudioManager.eSound.COLLECT_COIN));
         Assert.Empty(Errors);
+
+        int coins = Master.m_PlayerSave.GetCurrency();
+        Engine.Reset();
+        Build();
+        Assert.Equal(coins, Master.m_PlayerSave.GetCurrency());
+        Assert.Equal(0, Save.m_FreeGiftStep);
     }
 
     /// <summary>The remote "tweakables" override intervals and weights; a missing key keeps the current value.</summary>

@@ -132,17 +132,17 @@ public class PagesTests : SceneTest
         Assert.Empty(Errors);
     }
 
-    // Screenshot page shows the current shot; unlock-all only for ".elnerex."; the velroro panel as tall as its text.
+    // Screenshot page shows the screen taken by TakeScreenShot; unlock-all only for ".elnerex."; the velroro panel as tall as its text.
     [Fact]
     public void ScreenShotSettingsAndResizer()
     {
         Build();
-        Texture2D shot = new Texture2D(8, 4);
-        Master.m_ScreenShotManager.m_CurrentScreenShot = shot;
+        Master.m_ScreenShotManager.TakeScreenShot();
+        Frames(1);
         Show(P.SCREENSHOT_SCREEN);
         Sprite sprite = Page(P.SCREENSHOT_SCREEN).GetComponent<cScreenShotScreen>().m_ScreenShot.sprite;
-        Assert.Same(shot, sprite.texture);
-        Assert.Equal((8f, 4f), (sprite.rect.width, sprite.rect.height));
+        Assert.Equal((1080, 1920), (sprite.texture.width, sprite.texture.height));
+        Assert.Equal((1080f, 1920f), (sprite.rect.width, sprite.rect.height));
 
         GameObject button = Page(P.SETTINGS_SCREEN).GetComponent<cSettingsScreen>().m_DebugUnlockAllButton;
         Application.identifier = "com.elnerex.llama";

@@ -19,11 +19,11 @@ namespace ElneRex
 		}
 
 		/// <summary>
-		/// Whether another app's audio is playing; nothing here reports it, so it is false.
+		/// Whether another app's audio is playing, as the device's audio session reports it.
 		/// </summary>
 		public bool IsOtherAudioPlaying()
 		{
-			return false;
+			return AudioSession.isOtherAudioPlaying;
 		}
 
 		public CultureInfo GetCultureInfo()

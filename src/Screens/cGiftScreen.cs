@@ -33,6 +33,7 @@ public class cGiftScreen : cScreenInitialiser
             cFreeGiftManager freeGiftManager = cMasterManager.GetInstance().m_FreeGiftManager;
             freeGiftManager.GetGiftReward(out reward);
             freeGiftManager.AwardFreeGiftCoins(reward, IsLlamaPod());
+            ElneRex.SaveData.cSaveDataManager.GetInstance().SaveGame();
 
             if(m_RewardText != null)
             {
