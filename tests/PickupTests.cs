@@ -161,32 +161,41 @@ public class PickupTests : SceneTest
         Assert.Equal(5f, At.z, 3);
     }
 
-    /// <summary>A clamburglar's touch takes the star; blasted, it bursts the star back out, which then falls to the player.</summary>
+    /// <summary>A clamburglar's touch takes each star; blasted, it bursts them all back out, which then fall to the player, and leaves a new box alone.</summary>
     [Fact]
-    public void ClamburglarTakesTheStarAndBurstsItOut()
+    public void ClamburglarTakesStarsAndBurstsThemAllOut()
     {
         Play();
-        ShootBox(2);
-        W weapon = Pickup.GetWeaponType();
         Scene.Clamburglar.gameObject.SetActive(true);
-        Touch(Pickup, Scene.Clamburglar);
-        Assert.False(Up(Pickup));
-        for (int seed = 3; Pickup.GetWeaponType() == weapon; seed++)
+        foreach (W taken in new[] { W.BUBBLEGUM_SHIELD, W.COIN_MAGNET })
+        {
+            Pickup.Spaff(Vector3.zero, taken, 0f);
+            Frames(20);
+            Touch(Pickup, Scene.Clamburglar);
+            Assert.False(Up(Pickup));
+        }
+        for (int seed = 3; !Up(Pickup) || Pickup.GetWeaponType() != W.LIGHTNING_CLONES; seed++)
         {
             Random.InitState(seed);
             Pickup.Spawn();
         }
 
+        Frames(5);
+        Vector3 box = At;
         Bomb.Spawn();
         Touch(Bomb, Scene.Player);
         Touch(Bomb, Scene.Clamburglar);
-        Assert.True(!Up(Scene.Clamburglar) && Up(Pickup));
-        Assert.Equal(Scene.Clamburglar.transform.position, At);
-        Assert.Equal(weapon, Pickup.GetWeaponType());
+        Assert.False(Up(Scene.Clamburglar));
+        cWeaponPickup[] stars = Pickup.transform.parent.GetComponentsInChildren<cWeaponPickup>().Where(p => p != Pickup).ToArray();
+        Assert.Equal(new[] { W.BUBBLEGUM_SHIELD, W.COIN_MAGNET }, stars.Select(p => p.GetWeaponType()));
+        Assert.All(stars, p => Assert.Equal(Scene.Clamburglar.transform.position, p.transform.position));
+        Assert.True(Pickup.m_Box.activeSelf && At == box && Pickup.GetWeaponType() == W.LIGHTNING_CLONES);
         Frames(20);
-        float z = At.z;
+        float z = stars[1].transform.position.z;
         Frames(10);
-        Assert.True(At.z < z - 0.5f);
+        Assert.True(stars[1].transform.position.z < z - 0.5f && At.x > box.x);
+        Touch(stars[1], Scene.Player);
+        Assert.Equal(Scene.Player.m_CoinMagnetRadius, Scene.Player.GetMagnetRadius());
         Assert.Empty(Errors);
     }
 

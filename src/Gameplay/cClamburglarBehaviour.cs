@@ -12,7 +12,7 @@ public class cClamburglarBehaviour : cEnemyBehaviour, ICoinMagnet
     // Delay between the stars burst out, one after another.
     public float m_SpaffDelay = 0.1f;
 
-    // The stars taken, each with the weapon it held then (the pickup may be spawned again meanwhile).
+    // The stars taken, each a copy of the pickup (which is spawned again meanwhile) with the weapon it held then.
     private List<cWeaponPickup> m_Pickups = new List<cWeaponPickup>();
     private List<cWeaponManager.eWeapons> m_PickupWeapons = new List<cWeaponManager.eWeapons>();
 
@@ -30,14 +30,14 @@ public class cClamburglarBehaviour : cEnemyBehaviour, ICoinMagnet
     }
 
     /// <summary>
-    /// Keeps the pickup, switched off, until this is killed.
+    /// Keeps a switched-off copy of the pickup until this is killed; the pickup itself is switched off.
     /// </summary>
     public void CollectPickup(cWeaponPickup pickup)
     {
-        m_Pickups.Add(pickup);
         m_PickupWeapons.Add(pickup.GetWeaponType());
 
         pickup.gameObject.SetActive(false);
+        m_Pickups.Add(Instantiate(pickup, pickup.transform.parent));
     }
 
     public override void Kill()
