@@ -23,7 +23,7 @@ public class CharacterTests : SceneTest
         Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", got " + actual);
     }
 
-    // Job 1: trails and the results anim reach the llama; Kill plays the death, Restart switches it off.
+    // Job 1: trails and the results anim reach the llama; Kill plays the death, Restart switches it off until the next results.
     [Fact]
     public void CharacterDiesThroughItsDeathAnimAndRestartsSwitchedOff()
     {
@@ -48,6 +48,12 @@ public class CharacterTests : SceneTest
         llama.Restart();
         Assert.False(llama.gameObject.activeSelf);
         Assert.Equal(Vector3.zero, llama.transform.localEulerAngles);
+
+        // The next results screen brings the llama back up and plays "Results" again.
+        Frames(1);
+        Master.m_UIManager.ShowPage(cPage.ePage.RESULTS_SCREEN);
+        Frames(1);
+        Assert.True(llama.gameObject.activeSelf && llama.GetAnimator().GetCurrentAnimatorStateInfo(0).IsName("Results"));
         Assert.Empty(Errors);
     }
 

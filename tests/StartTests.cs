@@ -16,7 +16,7 @@ public class StartTests : SceneTest
         Assert.Empty(Errors);
     }
 
-    /// <summary>A state asked for while the transition is still going out is reached all the same.</summary>
+    /// <summary>A state asked for while the transition is still going out is reached all the same, after the intro plays again.</summary>
     [Fact]
     public void StateAskedDuringTheOutAnimationIsReached()
     {
@@ -26,7 +26,10 @@ public class StartTests : SceneTest
         Assert.Equal(cGameManager.eState.TITLE_SCREEN, Master.m_GameManager.GetState());
         Assert.True(Master.m_UIManager.IsPageActive(cPage.ePage.TRANSITION_SCREEN));
         Master.m_GameManager.StartState(cGameManager.eState.PLAYING, true);
-        Frames(90);
+        Frames(14);
+        Assert.Equal(cGameManager.eState.TITLE_SCREEN, Master.m_GameManager.GetState());
+        Assert.True(Master.m_TransitionScreen.m_AnimController.GetCurrentAnimatorStateInfo(0).IsName("LlamaTransition_In"));
+        Frames(76);
         Assert.Equal(cGameManager.eState.PLAYING, Master.m_GameManager.GetState());
         Assert.False(Master.m_UIManager.IsPageActive(cPage.ePage.TRANSITION_SCREEN));
         Assert.Empty(Errors);

@@ -65,8 +65,9 @@ namespace UnityEngine
 			return new AnimatorStateInfo(m_State, m_Time, length);
 		}
 
-		// As the engine does, an animator that is switched off and on again restarts in its default state.
-		void Sync()
+		// As the engine does, an animator that is switched off and on again restarts in its default state;
+		// also run at each activation change, so that off and on within one call counts.
+		internal void Sync()
 		{
 			if (!isActiveAndEnabled)
 			{

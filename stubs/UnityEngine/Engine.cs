@@ -175,7 +175,7 @@ namespace UnityEngine
             }
         }
 
-        // After an activation change: every behaviour of the object and its children; an inactive object's coroutines stop.
+        // After an activation change: every behaviour (and animator) of the object and its children; an inactive object's coroutines stop.
         internal static void RefreshTree(GameObject go)
         {
             if (go.m_Destroyed)
@@ -187,6 +187,8 @@ namespace UnityEngine
                 MonoBehaviour behaviour = component as MonoBehaviour;
                 if (behaviour != null)
                     Refresh(behaviour);
+                else if (component is Animator)
+                    ((Animator)component).Sync();
             }
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
                 RefreshTree(child.m_GameObject);
