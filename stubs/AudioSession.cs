@@ -1,4 +1,4 @@
-// Stand-in for the device's audio session (as iOS's AVAudioSession answers it): whether another app's audio is playing, set by the host.
+// Stand-in for the device's audio session: whether another app's audio is playing, as the device reports it; set by the host.
 public static class AudioSession
 {
 	public static bool isOtherAudioPlaying { get; set; }
