@@ -74,7 +74,7 @@ public class cCharacterController : MonoBehaviour, ICoinMagnet
     {
         if (other.gameObject.CompareTag("Enemy") || other.gameObject.CompareTag("EnemyClamburglar"))
         {
-            cMasterManager.GetInstance().m_CharacterManager.GetEquippedCharacter().GetComponent<cCharacter>().Kill();
+            cMasterManager.GetInstance().m_CharacterManager.GetEquippedCharacterScript().Kill();
         }
     }
 
@@ -159,8 +159,7 @@ public class cCharacterController : MonoBehaviour, ICoinMagnet
 
     public void TriggerResultsAnim()
     {
-        GameObject character = cMasterManager.GetInstance().m_CharacterManager.GetEquippedCharacter();
-        cCharacter characterScript = character != null ? character.GetComponent<cCharacter>() : null;
+        cCharacter characterScript = cMasterManager.GetInstance().m_CharacterManager.GetEquippedCharacterScript();
 
         if (characterScript != null)
         {

@@ -17,4 +17,12 @@ public class cCharacterManager : MonoBehaviour
     {
         return m_EquippedCharacter;
     }
+
+    /// <summary>
+    /// The equipped character's cCharacter, or null without one.
+    /// </summary>
+    public cCharacter GetEquippedCharacterScript()
+    {
+        return m_EquippedCharacter != null ? m_EquippedCharacter.GetComponent<cCharacter>() : null;
+    }
 }

@@ -54,7 +54,7 @@ public class cGameManager : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		if( m_State == eState.PLAYING && !m_bWaitingForTransition && GetEquippedLlama().IsDead() )
+		if( m_State == eState.PLAYING && !m_bWaitingForTransition && cMasterManager.GetInstance().m_CharacterManager.GetEquippedCharacterScript().IsDead() )
 		{
 			StartState( eState.RESULTS, true );
 		}
@@ -126,8 +126,9 @@ public class cGameManager : MonoBehaviour
 		{
 			m_Score = 0;
 			// A run starts with the llama alive.
-			GetEquippedLlama().Restart();
-			GetEquippedLlama().gameObject.SetActive( true );
+			cCharacter llama = master.m_CharacterManager.GetEquippedCharacterScript();
+			llama.Restart();
+			llama.gameObject.SetActive( true );
 			master.m_PlayerSave.GetSaveData().ResetRunStats();
 			// A run brings up the next environment.
 			master.m_EnvironmentManager.Restart();
@@ -149,11 +150,6 @@ public class cGameManager : MonoBehaviour
 		}
 
 		master.m_UIManager.ShowPage( GetPage( state ) );
-	}
-
-	private static cCharacter GetEquippedLlama()
-	{
-		return cMasterManager.GetInstance().m_CharacterManager.GetEquippedCharacter().GetComponent<cCharacter>();
 	}
 
 	private static cPage.ePage GetPage( eState state )
