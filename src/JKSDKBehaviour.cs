@@ -27,7 +27,8 @@ public class JKSDKBehaviour : MonoBehaviour
 
     public void OnDestroy()
     {
-        if (Instance != null)
+        Application.logMessageReceived -= HandleMessage;
+        if (Instance == this)
         {
             Instance = null;
         }
@@ -430,6 +431,7 @@ public class JKSDKBehaviour : MonoBehaviour
         screenShot.Apply();
 
         var bytes = screenShot.EncodeToPNG();
+        Destroy(screenShot);
         // Keeps persistentDataPath only up to the "Android" segment and appends the caller's
         // relative path. For example, "/storage/emulated/0/Android/data/x/files" with "shot.png"
         // gives "/storage/emulated/0/shot.png". If the path has no "Android" segment, IndexOf

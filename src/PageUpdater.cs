@@ -58,6 +58,7 @@ public class PageUpdater : MonoBehaviour
         {
             PageUpdated(false);
         }
+        request.Dispose();
     }
 
     /// <summary>
@@ -107,6 +108,7 @@ public class PageUpdater : MonoBehaviour
             }
 
         }
+	    www.Dispose();
 		
 	    if (File.Exists(LocalPath))
 	    {

@@ -602,12 +602,13 @@ public class cAudioManager : MonoBehaviour
                 m_MusicSource[m_CurrentMusicSource].Stop();
 
             // The hard switch swaps sources without fading, so the new clip starts at its
-            // configured volume right away.
+            // configured volume right away and any fade under way ends.
             m_CurrentMusicSource = 1 - m_CurrentMusicSource;
             m_CurrentMusic = music;
             m_MusicSource[m_CurrentMusicSource].clip = m_Musiclips[(int)music];
             m_MusicSource[m_CurrentMusicSource].loop = m_MusicClipInfo[music].looped;
             m_MusicSource[m_CurrentMusicSource].volume = m_MusicClipInfo[music].volume;
+            m_MusicSwitchState = eMusicSwitchState.DONE;
             if (m_bMusicEnabled)
                 m_MusicSource[m_CurrentMusicSource].Play();
         }
@@ -667,6 +668,7 @@ public class cAudioManager : MonoBehaviour
             m_MusicSource[m_CurrentMusicSource].clip = m_Musiclips[(int)music];
             m_MusicSource[m_CurrentMusicSource].loop = m_MusicClipInfo[music].looped;
             m_MusicSource[m_CurrentMusicSource].volume = m_MusicClipInfo[music].volume;
+            m_MusicSwitchState = eMusicSwitchState.DONE;
             if (m_bMusicEnabled)
                 m_MusicSource[m_CurrentMusicSource].Play();
         }
@@ -755,13 +757,16 @@ public class cAudioManager : MonoBehaviour
 
     public void ToggleMusicGlobal(bool bEnabled)
     {
-        // Enabling replays the last chosen music through PlayMusic; disabling stops both sources
-        // so a cross-fade target is silenced too.
+        // Enabling replays the last chosen music, if any, through PlayMusic; disabling stops both
+        // sources so a cross-fade target is silenced too.
         if (m_bMusicEnabled != bEnabled)
         {
             m_bMusicEnabled = bEnabled;
             if (bEnabled)
-                PlayMusic(m_CurrentMusic);
+            {
+                if (m_CurrentMusic != eMusic.NOT_SET)
+                    PlayMusic(m_CurrentMusic);
+            }
             else
             {
                 if (m_MusicSource[m_CurrentMusicSource].clip != null)
@@ -909,6 +914,7 @@ public class cAudioManager : MonoBehaviour
         // The channel is tagged with the sound even when sounds are muted, so StopSound and
         // IsSoundPlaying still find it by type.
         m_SoundsPlayedOnChannel[m_NextFreeChannel] = sound;
+        m_SoundsToFadeOut.Remove(m_NextFreeChannel);
         m_Channels[m_NextFreeChannel].clip = soundToPlay;
         if (m_bSoundEnabled)
         {
@@ -977,8 +983,9 @@ public class cAudioManager : MonoBehaviour
 
     public void PauseIngameSounds(bool bPaused)
     {
-        // With sounds muted nothing is paused, and the paused flag is not updated either.
-        if (!m_bSoundEnabled)
+        // With sounds muted nothing is paused, and the paused flag is not updated either; an
+        // unpause still runs, so a pause taken before muting ends.
+        if (!m_bSoundEnabled && bPaused)
             return;
 
         for (int index = 0; index < m_IngameSounds.Count; ++index)

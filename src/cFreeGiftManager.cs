@@ -49,8 +49,8 @@ public class cFreeGiftManager : MonoBehaviour
 
 	private void Start()
 	{
-		// Remote weights are read after Awake has built the cumulative table, so new giftSetWeight
-		// values change m_Weighting but not the odds used by GetGiftReward.
+		// Remote weights are read after Awake has built the cumulative table, so the table is
+		// rebuilt from new giftSetWeight values as they are read.
 		ElneRex.RemoteData.cRemoteDataManager.RegisterComponent( this.onRemoteDataProcessed, m_RemoteCRCName );
 
 		GetTimeTillNextFreeGift( true );
@@ -105,6 +105,7 @@ public class cFreeGiftManager : MonoBehaviour
 			}
 
 			length = m_FreeGiftSets.Length;
+			m_fTotalWeighting = 0.0f;
 			for( i = 0; i < length; i++ )
 			{
                 StringBuilder builder = new StringBuilder();
@@ -112,6 +113,8 @@ public class cFreeGiftManager : MonoBehaviour
 				builder.Append( i.ToString() );
 
 				m_FreeGiftSets[ i ].m_Weighting = remoteData.GetFloatFromXml( builder.ToString(), rootNode, m_FreeGiftSets[ i ].m_Weighting );
+				m_fTotalWeighting += m_FreeGiftSets[ i ].m_Weighting;
+				m_FreeGiftSets[ i ].m_AdjustedWeighting = m_fTotalWeighting;
 			}
 		}
 	}

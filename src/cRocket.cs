@@ -70,9 +70,9 @@ public class cRocket : MonoBehaviour {
         /* Moving backwards, FLIP! */
         else
         {
-            m_RequiredRocketAngle.x = fBankIndex * m_MaxRocketAngle;
-            // A 180 degree yaw turn faces the model along its backwards travel; the bank keeps the
-            // same sign.
+            m_RequiredRocketAngle.x = -fBankIndex * m_MaxRocketAngle;
+            // A 180 degree yaw turn faces the model along its backwards travel; the bank changes
+            // sign, so the model still leans the same way.
             m_RequiredRocketAngle.y = m_DefaultRocketAngle.y - 180.0f;
         }
     }

@@ -9,7 +9,7 @@ using System;
 public class cShuffleBag<T>
 {
     List<T> m_Elements = new List<T>();
-    int m_Cursor;
+    int m_Cursor = -1;
     System.Random m_Random;
     bool m_bFinished;
 
@@ -57,9 +57,9 @@ public class cShuffleBag<T>
             return m_Elements[0];
         }
 
-        // Picks an unused element below the cursor and swaps it into the cursor slot. Everything
-        // above the cursor has already been handed out this pass.
-        int nRandom = m_Random.Next(0, m_Cursor);
+        // Picks an unused element at or below the cursor and swaps it into the cursor slot.
+        // Everything above the cursor has already been handed out this pass.
+        int nRandom = m_Random.Next(0, m_Cursor + 1);
 
         T value = m_Elements[nRandom];
         m_Elements[nRandom] = m_Elements[m_Cursor];
@@ -72,7 +72,7 @@ public class cShuffleBag<T>
     public void Clear()
     {
         m_Elements.Clear();
-        m_Cursor = 0;
+        m_Cursor = -1;
         m_bFinished = false;
     }
 

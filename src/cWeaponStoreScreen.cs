@@ -626,7 +626,7 @@ public class cWeaponStoreScreen : cScreenInitialiser
 
                     if (Mathf.Approximately(m_fVelocity, 0.0f))
                     {
-                        if (m_fCurrentOffset < 0.0f || m_fCurrentOffset > ((m_nNumberOfWeapons - 1) * m_fWeaponSpacing))
+                        if (m_fCurrentOffset > 0.0f || m_fCurrentOffset < -((m_nNumberOfWeapons - 1) * m_fWeaponSpacing))
                         {
                             ActivateSnap();
                         }
@@ -925,6 +925,7 @@ public class cWeaponStoreScreen : cScreenInitialiser
                     }
                     else
                     {
+                        ActivateSnap();
                         return;
                     }
 

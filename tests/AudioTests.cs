@@ -134,6 +134,19 @@ public class AudioTests : SceneTest
         Audio.PlayMusic(M.TITLE_LOOP);
         Frames(6);
         Assert.InRange(Src("Music_1").volume, 0.2f, 0.8f);
+
+        // A hard switch during a cross-fade ends it; the fading overload fades in after a finished fade too.
+        Audio.PlayMusic(M.GAMEPLAY_LOOP_1);
+        Frames(3);
+        Audio.PlayMusic(M.GAMEPLAY_LOOP_2, false, 0f);
+        Frames(20);
+        Assert.Equal(new[] { "Music_0:GAMEPLAY_LOOP_2" }, Playing("Music"));
+        Assert.Equal(1f, Src("Music_0").volume);
+        Audio.StopMusic(true, 0.5f);
+        Frames(16);
+        Audio.PlayMusic(M.TITLE_LOOP, true, 0.5f);
+        Frames(6);
+        Assert.InRange(Src("Music_0").volume, 0.2f, 0.8f);
         Assert.Empty(Errors);
     }
 

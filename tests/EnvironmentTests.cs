@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -78,6 +79,21 @@ public class EnvironmentTests : SceneTest
             }
             Assert.Equal(7, drawn.Count);
         }
+
+        // Any unused element may come next, so two elements do not just alternate their order; a new bag has none unused.
+        cShuffleBag<int> pair = new cShuffleBag<int>();
+        pair.Add(0);
+        pair.Add(1);
+        List<int> firsts = new List<int>();
+        for (int pass = 0; pass < 20; pass++)
+        {
+            firsts.Add(pair.GetNext());
+            pair.GetNext();
+        }
+        Assert.Contains(Enumerable.Range(1, 19), pass => firsts[pass] == firsts[pass - 1]);
+        Dictionary<int, int> unused = new Dictionary<int, int>();
+        new cShuffleBag<int>().GetUnusedItems(ref unused);
+        Assert.Empty(unused);
     }
 
     // Rule: forced unlocking brings every type, never twice in a row.

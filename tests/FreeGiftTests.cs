@@ -112,18 +112,24 @@ public class FreeGiftTests : SceneTest
         Assert.Equal(0, Save.m_FreeGiftStep);
     }
 
-    /// <summary>The remote "tweakables" override intervals and weights; a missing key keeps the current value.</summary>
+    /// <summary>The remote "tweakables" override intervals and weights, and the weights set the odds; a missing key keeps the current value.</summary>
     [Fact]
     public void RemoteTweakablesOverrideTheKeysTheyHold()
     {
         using (LocalServer server = new LocalServer())
         {
-            server.Pages["/tweakables.xml"] = "<tweakables><freeGiftInterval_0>60</freeGiftInterval_0><giftSetWeight_1>5</giftSetWeight_1></tweakables>";
+            server.Pages["/tweakables.xml"] = "<tweakables><freeGiftInterval_0>60</freeGiftInterval_0><giftSetWeight_1>0</giftSetWeight_1></tweakables>";
             Build(server.Url);
             PollUntil(() => Gifts.m_FreeGiftTimeIntervals[0] == 60);
             Assert.Equal(new[] { 60, 1800, 3600 }, Gifts.m_FreeGiftTimeIntervals);
             Assert.Equal(3f, Gifts.m_FreeGiftSets[0].m_Weighting);
-            Assert.Equal(5f, Gifts.m_FreeGiftSets[1].m_Weighting);
+            Assert.Equal(0f, Gifts.m_FreeGiftSets[1].m_Weighting);
+            for (int i = 0; i < 40; i++)
+            {
+                int reward;
+                Gifts.GetGiftReward(out reward);
+                Assert.InRange(reward, 10, 45);
+            }
         }
         Assert.Empty(Errors);
     }

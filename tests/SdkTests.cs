@@ -121,6 +121,15 @@ public class SdkTests : SceneTest
         Assert.StartsWith("Error: broken\nstack trace: ", posts[0]);
         Assert.StartsWith("device: deviceName: " + SystemInfo.deviceName + "\n", posts[1]);
         Assert.Contains("Exception: InvalidOperationException: boom\n", posts[1]);
+
+        // A destroyed receiver stops posting: its replacement posts an error once.
+        GameObject receiver = GameObject.Find("JKSdk");
+        UnityEngine.Object.Destroy(receiver.GetComponent<JKSDKBehaviour>());
+        Frames(1);
+        receiver.AddComponent<JKSDKBehaviour>();
+        UnityCallImpl.Calls.Clear();
+        Debug.LogError("again");
+        Assert.Single(Posts());
     }
 
     // An exact repeat right after is skipped; after another message it is posted again.
