@@ -33,7 +33,7 @@ public class AudioTests : SceneTest
         return source;
     }
 
-    // Job 1: sounds take the channels in turn, stop one or all, end at their length; an unloaded one is logged.
+    // Sounds take the channels in turn, stop one or all, end at their length; an unloaded one is logged.
     [Fact]
     public void AudioSoundsPlayOnChannelsAndStop()
     {
@@ -55,7 +55,7 @@ public class AudioTests : SceneTest
         Assert.Contains(Errors, e => e.Contains("FREEZE_ENEMY"));
     }
 
-    // Rule: variant 0 is the base, 1..n a variant, above n the base, -1 any of them at random.
+    // Variant 0 is the base, 1..n a variant, above n the base, -1 any of them at random.
     [Fact]
     public void AudioVariantChoice()
     {
@@ -72,7 +72,7 @@ public class AudioTests : SceneTest
         Assert.Equal(3, seen.Count);
     }
 
-    // Job 1: the listed delay holds a sound back; without duplicates a playing sound is not started twice.
+    // The listed delay holds a sound back; without duplicates a playing sound is not started twice.
     [Fact]
     public void AudioDelayAndNoDuplicates()
     {
@@ -86,7 +86,7 @@ public class AudioTests : SceneTest
         Assert.Single(Playing());
     }
 
-    // Rule: a playing loop keeps its channel as the channels wrap round (a one-shot is cut off); job 1: StopSound fades it.
+    // A playing loop keeps its channel as the channels wrap round (a one-shot is cut off); StopSound fades it.
     [Fact]
     public void AudioLoopedChannelIsSkipped()
     {
@@ -106,7 +106,7 @@ public class AudioTests : SceneTest
         Assert.Empty(Playing());
     }
 
-    // Job 2: music fades in, cross-fades to another track over frames, and StopMusic fades it out.
+    // Music fades in, cross-fades to another track over frames, and StopMusic fades it out.
     [Fact]
     public void AudioMusicFadesInAndCrossFades()
     {
@@ -150,7 +150,7 @@ public class AudioTests : SceneTest
         Assert.Empty(Errors);
     }
 
-    // Job 2 and rule: queued music switches at once, in order, when the track stops or passes its fade-after time.
+    // Queued music switches at once, in order, when the track stops or passes its fade-after time.
     [Fact]
     public void AudioQueuedMusicPlaysInOrder()
     {
@@ -166,7 +166,7 @@ public class AudioTests : SceneTest
         Assert.Equal(new[] { "Music_1:GAMEPLAY_LOOP_1" }, Playing("Music"));
     }
 
-    // Job 3: the ambient loads and plays; a change fades the old out and the new in; StopAmbient fades out.
+    // The ambient loads and plays; a change fades the old out and the new in; StopAmbient fades out.
     [Fact]
     public void AudioAmbientChangesAndStops()
     {
@@ -190,7 +190,7 @@ public class AudioTests : SceneTest
         Assert.Null(ambient.clip);
     }
 
-    // Job 4: sound and music switched off are saved and stay off after a restart.
+    // Sound and music switched off are saved and stay off after a restart.
     [Fact]
     public void AudioSavedSettingsApplyAtStart()
     {
@@ -205,7 +205,7 @@ public class AudioTests : SceneTest
         Assert.Empty(Playing(""));
     }
 
-    // Job 4: the global switches stop sounds, ambient, music and footsteps, and start them again as written.
+    // The global switches stop sounds, ambient, music and footsteps, and start them again as written.
     [Fact]
     public void AudioGlobalSwitches()
     {
@@ -240,7 +240,7 @@ public class AudioTests : SceneTest
         Assert.False(AudioListener.pause);
     }
 
-    // Job 4: a pause holds all but UI sounds, with the ambient and the footsteps; unpausing resumes them.
+    // A pause holds all but UI sounds, with the ambient and the footsteps; unpausing resumes them.
     [Fact]
     public void AudioPauseKeepsUISounds()
     {

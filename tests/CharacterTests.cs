@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The player's character, its lightning clones and its rocket (issue 6).</summary>
+/// <summary>The player's character, its lightning clones and its rocket.</summary>
 public class CharacterTests : SceneTest
 {
     void BuildPlaying()
@@ -23,7 +23,7 @@ public class CharacterTests : SceneTest
         Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", got " + actual);
     }
 
-    // Job 1: trails and the results anim reach the llama; Kill plays the death, Restart switches it off until the next results.
+    // Trails and the results anim reach the llama; Kill plays the death, Restart switches it off until the next results.
     [Fact]
     public void CharacterDiesThroughItsDeathAnimAndRestartsSwitchedOff()
     {
@@ -57,7 +57,7 @@ public class CharacterTests : SceneTest
         Assert.Empty(Errors);
     }
 
-    // Job 1, branch: a character without a death component is switched off and counts as dead at once.
+    // A character without a death component is switched off and counts as dead at once.
     [Fact]
     public void CharacterWithoutDeathIsSwitchedOff()
     {
@@ -68,7 +68,7 @@ public class CharacterTests : SceneTest
         Assert.True(bare.IsDead());
     }
 
-    // Job 2: the clones slide in from below the screen, follow either side of the player, fire, and slide out at zero.
+    // The clones slide in from below the screen, follow either side of the player, fire, and slide out at zero.
     [Fact]
     public void LightningClonesFollowFireAndLeave()
     {
@@ -94,7 +94,7 @@ public class CharacterTests : SceneTest
         Assert.Empty(Errors);
     }
 
-    // Rule: the indicator is switched on once, when the timer passes the tweakable indicator time.
+    // The indicator is switched on once, when the timer passes the tweakable indicator time.
     [Fact]
     public void CloneWeaponIndicatorFiresOnce()
     {
@@ -113,7 +113,7 @@ public class CharacterTests : SceneTest
         Assert.False(Scene.Player.m_WeaponIndicator.activeSelf);
     }
 
-    // Rule: the clones' timer holds while a boss is busy and while the player celebrates the win.
+    // The clones' timer holds while a boss is busy and while the player celebrates the win.
     [Fact]
     public void CloneTimerHoldsDuringABossFightAndTheCelebration()
     {
@@ -139,7 +139,7 @@ public class CharacterTests : SceneTest
         Assert.True(Scene.Player.m_Clones[0].m_ActiveTimer < timer);
     }
 
-    // Job 3: the rocket banks by its sideways speed (clamped to the max bank) and turns round when flying backwards.
+    // The rocket banks by its sideways speed (clamped to the max bank) and turns round when flying backwards.
     [Fact]
     public void RocketBanksAndFlipsWhenMovingBackwards()
     {
@@ -162,7 +162,7 @@ public class CharacterTests : SceneTest
         Assert.Empty(Errors);
     }
 
-    // Rule: outside PLAYING the rocket does not turn round.
+    // Outside PLAYING the rocket does not turn round.
     [Fact]
     public void RocketFlipsOnlyWhilePlaying()
     {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The environments, the ground under the cameras and the boss HUD (issue 7).</summary>
+/// <summary>The environments, the ground under the cameras and the boss HUD.</summary>
 public class EnvironmentTests : SceneTest
 {
     cEnvironmentManager Env { get { return Master.m_EnvironmentManager; } }
@@ -23,7 +23,7 @@ public class EnvironmentTests : SceneTest
         }
     }
 
-    // Job 1 and the no-repeat rule: only unlocked environments come up, under the manager, never the same twice in a row
+    // Only unlocked environments come up, under the manager, never the same twice in a row
     // (two unlocked); the same type is restarted, a new one replaces it; OnGameStart reaches it.
     [Fact]
     public void EnvironmentsComeFromTheUnlockedOnes()
@@ -61,7 +61,7 @@ public class EnvironmentTests : SceneTest
         Assert.Empty(Errors);
     }
 
-    // Rule: the shuffle bag hands each element once a pass.
+    // The shuffle bag hands each element once a pass.
     [Fact]
     public void EnvironmentShuffleBagHandsEachElementOncePerPass()
     {
@@ -96,7 +96,7 @@ public class EnvironmentTests : SceneTest
         Assert.Empty(unused);
     }
 
-    // Rule: forced unlocking brings every type, never twice in a row.
+    // Forced unlocking brings every type, never twice in a row.
     [Fact]
     public void EnvironmentForceUnlockAllBringsEveryType()
     {
@@ -115,7 +115,7 @@ public class EnvironmentTests : SceneTest
         Assert.Equal((int)cEnvironmentManager.eEnvironmentType.ENVIRONMENT_COUNT, seen.Count);
     }
 
-    // Rule: a forced environment comes next even when locked, once.
+    // A forced environment comes next even when locked, once.
     [Fact]
     public void EnvironmentForcedComesNextOnce()
     {
@@ -127,7 +127,7 @@ public class EnvironmentTests : SceneTest
         Assert.Equal("Environment_ENVIRONMENT_SPACE", Current());
     }
 
-    // Job 2: screen points meet the ground on layer 8 and project back; misses give zero; off-screen by the bounds; Z offset by the pitch.
+    // Screen points meet the ground on layer 8 and project back; misses give zero; off-screen by the bounds; Z offset by the pitch.
     [Fact]
     public void EnvironmentMapsScreenAndGround()
     {
@@ -150,7 +150,7 @@ public class EnvironmentTests : SceneTest
         Assert.Equal(-2f / Mathf.Tan(pitch * Mathf.Deg2Rad), Env.GetZOffsetFromYOffset(2f), 4);
     }
 
-    // Job 3 and the bar's colours: kills fill a cyan bar to the next boss, whose icon shows; in the fight a pink health bar and no icon.
+    // Kills fill a cyan bar to the next boss, whose icon shows; in the fight a pink health bar and no icon.
     [Fact]
     public void BossHudShowsProgressThenTheFight()
     {
@@ -194,7 +194,7 @@ public class EnvironmentTests : SceneTest
         Assert.Empty(Errors);
     }
 
-    // Rule: the bar between fights is capped at full width.
+    // The bar between fights is capped at full width.
     [Fact]
     public void BossBarIsCappedAtFull()
     {

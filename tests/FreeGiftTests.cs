@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 8: the free gift timer, rewards and awards, the gift and pod screens, remote tweakables.</summary>
+/// <summary>The free gift timer, rewards and awards, the gift and pod screens, remote tweakables.</summary>
 public class FreeGiftTests : SceneTest
 {
     cFreeGiftManager Gifts { get { return Master.m_FreeGiftManager; } }

@@ -40,7 +40,7 @@ public class PickupTests : SceneTest
 
     W[] Offers(int count) => Enumerable.Range(0, count).Select(i => { Random.InitState(i); Pickup.Spawn(); return Pickup.GetWeaponType(); }).ToArray();
 
-    /// <summary>Job 1: only while PLAYING, at its interval, a pickup crosses from -10% to 110% at its height and time, then goes off.</summary>
+    /// <summary>Only while PLAYING, at its interval, a pickup crosses from -10% to 110% at its height and time, then goes off.</summary>
     [Fact]
     public void ManagerSpawnsAPickupThatCrossesTheScreen()
     {
@@ -68,7 +68,7 @@ public class PickupTests : SceneTest
         Assert.Empty(Errors);
     }
 
-    /// <summary>Job 2: a shot box becomes a falling star; the player's touch applies the weapon with all its effects.</summary>
+    /// <summary>A shot box becomes a falling star; the player's touch applies the weapon with all its effects.</summary>
     [Fact]
     public void ShotBoxBecomesAStarThatThePlayerCollects()
     {
@@ -199,7 +199,7 @@ public class PickupTests : SceneTest
         Assert.Empty(Errors);
     }
 
-    /// <summary>Job 3: a shot bomb blasts, grows by its curve where it was hit, kills touched enemies but bosses, and ends with its curve.</summary>
+    /// <summary>A shot bomb blasts, grows by its curve where it was hit, kills touched enemies but bosses, and ends with its curve.</summary>
     [Fact]
     public void BombBlastKillsEnemiesButNotBosses()
     {
@@ -228,7 +228,7 @@ public class PickupTests : SceneTest
         Assert.Empty(Errors);
     }
 
-    /// <summary>Job 4: a star that falls out of the environment's bounds counts as missed and switches off.</summary>
+    /// <summary>A star that falls out of the environment's bounds counts as missed and switches off.</summary>
     [Fact]
     public void StarLeavingTheBoundsIsMissed()
     {
@@ -245,7 +245,7 @@ public class PickupTests : SceneTest
         Assert.Equal(0, Stat(S.POWERUP_COLLECTED));
     }
 
-    /// <summary>Job 5: a pooled effect goes back after its lifetime, or at once when switched off early, once each time.</summary>
+    /// <summary>A pooled effect goes back after its lifetime, or at once when switched off early, once each time.</summary>
     [Fact]
     public void PooledEffectGoesBackOnce()
     {

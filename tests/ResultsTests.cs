@@ -7,7 +7,7 @@ using Ach = cSaveDataComponent_Achievements.eAchievements;
 using Player = cSaveDataComponent_Player;
 using Tut = cTutorialManager.eTutorialIndex;
 
-// Issue 9: the results screen, save data and achievements.
+// The results screen, save data and achievements.
 public class ResultsTests : SceneTest
 {
     Player.cSaveDataPlayer Save => Master.m_PlayerSave.GetSaveData();
@@ -108,7 +108,7 @@ public class ResultsTests : SceneTest
         Assert.Equal("1 coin to go", Results.m_GachaText.text);
         Assert.False(Results.m_AchievementNotification.activeSelf);
         Assert.Same(Results.m_LlamaHolder.transform, Scene.Llama.transform.parent);
-        Assert.Equal(5, Scene.Llama.transform.GetChild(0).gameObject.layer);
+        Assert.Equal((int)cPhysicsManager.eCollisionLayers.UI, Scene.Llama.transform.GetChild(0).gameObject.layer);
 
         Frames(2, 301f);
         Assert.True(Results.m_FreeGiftButton.activeSelf);
