@@ -129,32 +129,32 @@ public class cFreeGiftManager : MonoBehaviour
         if (getFromSaveData)
         {
             int giftIndex = -1;
-            int timeGiftGiven = -1;
-            int totalGiftsGiven = -1;
-            cMasterManager.GetInstance().m_PlayerSave.GetSaveData().GetLastFreeGiftData(out giftIndex, out totalGiftsGiven, out timeGiftGiven);
+            int intervalStep = -1;
+            int secondsSinceGift = -1;
+            cMasterManager.GetInstance().m_PlayerSave.GetSaveData().GetLastFreeGiftData(out giftIndex, out secondsSinceGift, out intervalStep);
 
-            // With no gift ever recorded, save data is seeded once and read back, so timeGiftGiven
+            // With no gift ever recorded, save data is seeded once and read back, so intervalStep
             // here reflects what SetLastFreeGiftData stored.
-            if (timeGiftGiven == -1 && giftIndex == -1)
+            if (intervalStep == -1 && giftIndex == -1)
             {
-                timeGiftGiven = 0;
-                totalGiftsGiven = 0;
+                intervalStep = 0;
+                secondsSinceGift = 0;
 
                 cMasterManager.GetInstance().m_PlayerSave.GetSaveData().SetLastFreeGiftData(-1);
-                cMasterManager.GetInstance().m_PlayerSave.GetSaveData().GetLastFreeGiftData(out giftIndex, out totalGiftsGiven, out timeGiftGiven);
+                cMasterManager.GetInstance().m_PlayerSave.GetSaveData().GetLastFreeGiftData(out giftIndex, out secondsSinceGift, out intervalStep);
             }
 
-            int timeForNextGift = GetNextTimeInterval(timeGiftGiven);
-            // The wait is the interval for the current step minus the value saved as
-            // totalGiftsGiven, clamped at zero.
-            int secondsToGo = timeForNextGift - totalGiftsGiven;
+            int timeForNextGift = GetNextTimeInterval(intervalStep);
+            // The wait is the interval for the current step minus the seconds since the last gift,
+            // clamped at zero.
+            int secondsToGo = timeForNextGift - secondsSinceGift;
 
             if (secondsToGo < 0)
             {
                 secondsToGo = 0;
             }
 
-            m_TimeRemaining = (float)(secondsToGo);
+            m_TimeRemaining = secondsToGo;
 
             return secondsToGo;
         }
@@ -196,24 +196,24 @@ public class cFreeGiftManager : MonoBehaviour
 	private void CollectedFreeGift()
 	{
         int giftIndex = -1;
-        int timeGiftGiven = -1;
-        int totalGiftsGiven = -1;
-        cMasterManager.GetInstance().m_PlayerSave.GetSaveData().GetLastFreeGiftData( out giftIndex, out totalGiftsGiven, out timeGiftGiven );
+        int intervalStep = -1;
+        int secondsSinceGift = -1;
+        cMasterManager.GetInstance().m_PlayerSave.GetSaveData().GetLastFreeGiftData( out giftIndex, out secondsSinceGift, out intervalStep );
 
-		if( timeGiftGiven < 0 )
+		if( intervalStep < 0 )
 		{
 			giftIndex = 0;
 		}
 
 		// Advances one interval step, clamped at the last entry.
-		timeGiftGiven++;
+		intervalStep++;
 
-		if( timeGiftGiven >= m_FreeGiftTimeIntervals.Length )
+		if( intervalStep >= m_FreeGiftTimeIntervals.Length )
 		{
-			timeGiftGiven = m_FreeGiftTimeIntervals.Length-1;
+			intervalStep = m_FreeGiftTimeIntervals.Length-1;
 		}
         
-        cMasterManager.GetInstance().m_PlayerSave.GetSaveData().SetLastFreeGiftData(timeGiftGiven);
+        cMasterManager.GetInstance().m_PlayerSave.GetSaveData().SetLastFreeGiftData(intervalStep);
 
 		GetTimeTillNextFreeGift( true ); // refresh the timer
     }
@@ -221,10 +221,10 @@ public class cFreeGiftManager : MonoBehaviour
 	public void GetGiftReward( out int rewardValue )
 	{
 		int giftIndex = -1;
-		int timeGiftGiven = -1;
-		int totalGiftsGiven = -1;
+		int intervalStep = -1;
+		int secondsSinceGift = -1;
 		rewardValue = 0;
-		cMasterManager.GetInstance().m_PlayerSave.GetSaveData().GetLastFreeGiftData( out giftIndex, out totalGiftsGiven, out timeGiftGiven );
+		cMasterManager.GetInstance().m_PlayerSave.GetSaveData().GetLastFreeGiftData( out giftIndex, out secondsSinceGift, out intervalStep );
 
 		// Picks the first set whose running total reaches the roll; the last set catches any float
 		// rounding past the final threshold.
