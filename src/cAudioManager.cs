@@ -90,7 +90,7 @@ public class cAudioManager : MonoBehaviour
     private Dictionary<eSound, float> m_SoundIsDelayed = new Dictionary<eSound, float>();
     private Dictionary<eSound, bool> m_SoundIsLooped = new Dictionary<eSound, bool>();
     private Dictionary<eSound, float> m_SoundVolume = new Dictionary<eSound, float>();
-    private Dictionary<eSound, cSoundClipInfo> m_SoundsPath = new Dictionary<eSound, cSoundClipInfo>();
+    private Dictionary<eSound, cSoundClipInfo> m_SoundClipInfo = new Dictionary<eSound, cSoundClipInfo>();
     private Dictionary<eAmbient, cAmbientClipInfo> m_AmbientClipInfo = new Dictionary<eAmbient, cAmbientClipInfo>();
     private Dictionary<eMusic, cMusicClipInfo> m_MusicClipInfo = new Dictionary<eMusic, cMusicClipInfo>();
     private bool m_bSoundsPaused = false;
@@ -110,7 +110,7 @@ public class cAudioManager : MonoBehaviour
         public float? m_fFadeAfter;
     };
 
-    private sQueue m_BatchQueue = new sQueue();
+    private sQueue m_TemporaryQueueEntry = new sQueue();
     private List<sQueue> m_MusicQueue = new List<sQueue>();
 
     public enum eAmbient { COUNT = 0, NOT_SET = -1 };
@@ -269,7 +269,7 @@ public class cAudioManager : MonoBehaviour
                     m_SoundIsLooped.Add(m_SoundsList[index].sound, true);
 
                 m_SoundVolume.Add(m_SoundsList[index].sound, m_SoundsList[index].volume);
-                m_SoundsPath.Add(m_SoundsList[index].sound, m_SoundsList[index]);
+                m_SoundClipInfo.Add(m_SoundsList[index].sound, m_SoundsList[index]);
 
                 if (m_SoundsList[index].delay > 0)
                     m_SoundIsDelayed.Add(m_SoundsList[index].sound, m_SoundsList[index].delay);
@@ -528,8 +528,8 @@ public class cAudioManager : MonoBehaviour
                 // never happens for a looping clip.
                 if (m_MusicQueue[0].m_fFadeAfter != null)
                 {
-                    float fFadeTime = (float)m_MusicQueue[0].m_fFadeAfter;
-                    if (m_MusicSource[m_CurrentMusicSource].time > fFadeTime)
+                    float fFadeAfter = (float)m_MusicQueue[0].m_fFadeAfter;
+                    if (m_MusicSource[m_CurrentMusicSource].time > fFadeAfter)
                     {
                         if (m_MusicQueue[0].m_bOverrideFade)
                             PlayMusic(m_MusicQueue[0].m_Music, m_MusicQueue[0].m_bFade, m_MusicQueue[0].m_fFadeTime);
@@ -555,15 +555,15 @@ public class cAudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The entry is copied into the list as a struct, so reusing the batch field for the next call
+    /// The entry is copied into the list as a struct, so reusing the temporary entry for the next call
     /// does not change queued entries.
     /// </summary>
     public void QueueMusic(eMusic music, float? fFadeAfter = null)
     {
-        m_BatchQueue.m_Music = music;
-        m_BatchQueue.m_bOverrideFade = false;
-        m_BatchQueue.m_fFadeAfter = fFadeAfter;
-        m_MusicQueue.Add(m_BatchQueue);
+        m_TemporaryQueueEntry.m_Music = music;
+        m_TemporaryQueueEntry.m_bOverrideFade = false;
+        m_TemporaryQueueEntry.m_fFadeAfter = fFadeAfter;
+        m_MusicQueue.Add(m_TemporaryQueueEntry);
     }
 
     /// <summary>
@@ -572,12 +572,12 @@ public class cAudioManager : MonoBehaviour
     /// </summary>
     public void QueueMusic(eMusic music, bool bFade, float fFadeTime, float? fFadeAfter = null)
     {
-        m_BatchQueue.m_bOverrideFade = true;
-        m_BatchQueue.m_Music = music;
-        m_BatchQueue.m_bFade = bFade;
-        m_BatchQueue.m_fFadeTime = fFadeTime;
-        m_BatchQueue.m_fFadeAfter = fFadeAfter;
-        m_MusicQueue.Add(m_BatchQueue);
+        m_TemporaryQueueEntry.m_bOverrideFade = true;
+        m_TemporaryQueueEntry.m_Music = music;
+        m_TemporaryQueueEntry.m_bFade = bFade;
+        m_TemporaryQueueEntry.m_fFadeTime = fFadeTime;
+        m_TemporaryQueueEntry.m_fFadeAfter = fFadeAfter;
+        m_MusicQueue.Add(m_TemporaryQueueEntry);
     }    
     
     public void ClearQueue()
@@ -937,7 +937,7 @@ public class cAudioManager : MonoBehaviour
 
     void LoadCommonSounds()
     {
-        cSoundClipInfo soundFilePath;
+        cSoundClipInfo soundClipInfo;
         // Walks every sound value up to COUNT and loads only those listed, so unlisted sounds stay
         // out of the loaded set.
         for (eSound type = eSound.POSITIVE_BUTTON_PRESS; type != eSound.COUNT; ++type)
@@ -946,14 +946,14 @@ public class cAudioManager : MonoBehaviour
             // The shared struct is reused across loop passes, so the variant list is reset to
             // avoid carrying one sound's variants to the next.
             m_TemporarySoundData.m_AudioClipVariants = null;
-            if (m_SoundsPath.TryGetValue(type, out soundFilePath))
+            if (m_SoundClipInfo.TryGetValue(type, out soundClipInfo))
             {
-                m_TemporarySoundData.m_AudioClip = (AudioClip)Resources.Load(soundFilePath.filePath, typeof(AudioClip));
+                m_TemporarySoundData.m_AudioClip = (AudioClip)Resources.Load(soundClipInfo.filePath, typeof(AudioClip));
                 // Missing variant files are skipped with a warning; the base clip is stored even
                 // if it failed to load.
-                for (int index = 0; index < soundFilePath.variantFilePaths.Length; ++index)
+                for (int index = 0; index < soundClipInfo.variantFilePaths.Length; ++index)
                 {
-                    AudioClip thisVariant = (AudioClip)Resources.Load(soundFilePath.variantFilePaths[index], typeof(AudioClip));
+                    AudioClip thisVariant = (AudioClip)Resources.Load(soundClipInfo.variantFilePaths[index], typeof(AudioClip));
                     if (thisVariant != null)
                     {
                         if (m_TemporarySoundData.m_AudioClipVariants == null)
@@ -962,7 +962,7 @@ public class cAudioManager : MonoBehaviour
                     }
                     else
                     {
-                        Debug.LogWarning("Could not load sound " + type.ToString() + ". Missing file at path: Assets/Resources/" + soundFilePath.variantFilePaths[index]);
+                        Debug.LogWarning("Could not load sound " + type.ToString() + ". Missing file at path: Assets/Resources/" + soundClipInfo.variantFilePaths[index]);
                     }
                 }
 
@@ -1074,7 +1074,7 @@ public class cAudioManager : MonoBehaviour
                 {
                     // Only the first channel tagged with the sound is checked, so a second copy
                     // still playing elsewhere is not seen.
-                    return m_Channels[index].isPlaying ? true : false;
+                    return m_Channels[index].isPlaying;
                 }
             }
         }
