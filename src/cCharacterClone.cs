@@ -80,8 +80,8 @@ public class cCharacterClone : MonoBehaviour
                 m_TargetPosition = m_Controller.transform.position + m_OffsetPos;
 
                 // Set the transition comfortably there
-                Vector3 v = new Vector3();
-                transform.position = Vector3.SmoothDamp(transform.position, m_TargetPosition, ref v, m_Controller.m_CloneDelay);
+                Vector3 velocity = new Vector3();
+                transform.position = Vector3.SmoothDamp(transform.position, m_TargetPosition, ref velocity, m_Controller.m_CloneDelay);
                 
                 if (cMasterManager.GetInstance().m_GameManager.GetState() == cGameManager.eState.PLAYING)
                 {
@@ -145,11 +145,11 @@ public class cCharacterClone : MonoBehaviour
                 if(m_State == eState.STATE_DISABLED) 
                 {
                     // Where is the character
-                    Vector2 Screenpos = cMasterManager.GetInstance().m_EnvironmentManager.GetScreenPosition(m_Controller.transform.position);
+                    Vector2 spawnScreenPos = cMasterManager.GetInstance().m_EnvironmentManager.GetScreenPosition(m_Controller.transform.position);
                 
                     // Put it below screen
-                    Screenpos.y = -Screen.height * 0.2f;
-                    transform.position = cMasterManager.GetInstance().m_EnvironmentManager.GetWorldPosition(Screenpos);
+                    spawnScreenPos.y = -Screen.height * 0.2f;
+                    transform.position = cMasterManager.GetInstance().m_EnvironmentManager.GetWorldPosition(spawnScreenPos);
                 
                     m_OffscreenPosition = transform.position;
                 }
@@ -170,9 +170,9 @@ public class cCharacterClone : MonoBehaviour
             case eState.STATE_ENDING:
 
                 // Off screen below screen
-                Vector2 Screenpos2 = cMasterManager.GetInstance().m_EnvironmentManager.GetScreenPosition(m_Controller.transform.position);
-                Screenpos2.y = -Screen.height*0.2f;
-                m_OffscreenPosition = cMasterManager.GetInstance().m_EnvironmentManager.GetWorldPosition(Screenpos2);
+                Vector2 endScreenPos = cMasterManager.GetInstance().m_EnvironmentManager.GetScreenPosition(m_Controller.transform.position);
+                endScreenPos.y = -Screen.height*0.2f;
+                m_OffscreenPosition = cMasterManager.GetInstance().m_EnvironmentManager.GetWorldPosition(endScreenPos);
                 
             break;
 

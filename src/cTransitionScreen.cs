@@ -80,27 +80,26 @@ public class cTransitionScreen : cScreenInitialiser
     /// </summary>
     void    LateUpdate()
     {
-        cUIManager uiMan    = cMasterManager.GetInstance().m_UIManager;
-        Camera cam          = uiMan.m_UICamera;
+        Camera cam          = cMasterManager.GetInstance().m_UIManager.m_UICamera;
 
         // Position is the center axis of the rect
-        Vector3[] C         = new Vector3[4];
-        m_AnimatedTransform.GetWorldCorners(C);
+        Vector3[] corners   = new Vector3[4];
+        m_AnimatedTransform.GetWorldCorners(corners);
 
         // Get the four corners of the transition animated texture in screen coords
         for (int i = 0; i < 4; ++i)
         {
-            C[i] = cam.WorldToViewportPoint(C[i]);           
+            corners[i] = cam.WorldToViewportPoint(corners[i]);           
         }
 
-        Material FX         = m_BorderMask.material;
+        Material maskMaterial = m_BorderMask.material;
         float invWidth      = 1f / cam.pixelWidth;
         float invHeight     = 1f / cam.pixelHeight;
 
         // Corner 0 is bottom-left and corner 2 top-right; each edge is moved in by one pixel.
-        FX.SetFloat("_CutoutXMin", C[0].x + invWidth);
-        FX.SetFloat("_CutoutYMin", C[0].y + invHeight);
-        FX.SetFloat("_CutoutXMax", C[2].x - invWidth);
-        FX.SetFloat("_CutoutYMax", C[2].y - invHeight);
+        maskMaterial.SetFloat("_CutoutXMin", corners[0].x + invWidth);
+        maskMaterial.SetFloat("_CutoutYMin", corners[0].y + invHeight);
+        maskMaterial.SetFloat("_CutoutXMax", corners[2].x - invWidth);
+        maskMaterial.SetFloat("_CutoutYMax", corners[2].y - invHeight);
     }
 }

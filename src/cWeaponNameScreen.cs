@@ -47,8 +47,8 @@ public class cWeaponNameScreen : cScreenInitialiser
     void                UpdateTexts()
     {
         cWeaponManager.eWeapons weapon  = cMasterManager.GetInstance().m_WeaponManager.GetLastWeaponCollected();
-        string name                     = cMasterManager.GetInstance().m_WeaponManager.GetWeaponName(weapon);
+        string weaponName               = cMasterManager.GetInstance().m_WeaponManager.GetWeaponName(weapon);
 
-        m_WeaponText.SetText(name);
+        m_WeaponText.SetText(weaponName);
     }
 }
