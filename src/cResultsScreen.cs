@@ -192,7 +192,7 @@ public class cResultsScreen : cScreenInitialiser
             m_HijackedLlama.transform.localScale    = Vector3.one;
             // Layer 5 here and layer 9 in RelinquishCharacter are the two layers the character
             // switches between.
-            SetLayerRecursively(m_HijackedLlama, 5);
+            SetLayerRecursively(m_HijackedLlama, (int)cPhysicsManager.eCollisionLayers.UI);
             m_HijackedLlama.SetActive(true);
 
             //  Spawning out if the UI
