@@ -414,13 +414,13 @@ public class cWeaponPickup : cPickup
             float y = UnityEngine.Random.Range(m_Weapon.m_PositionRange.x, m_Weapon.m_PositionRange.y);
 
             // get the time it takes to travel from left to right
-            float speed = UnityEngine.Random.Range(m_Weapon.m_TimeRange.x, m_Weapon.m_TimeRange.y);
+            float travelTime = UnityEngine.Random.Range(m_Weapon.m_TimeRange.x, m_Weapon.m_TimeRange.y);
 
             // convert this into a percentage of the screen space and then get the world space of it
             Vector2 from = new Vector2(Screen.width - Screen.width * 1.1f, y * Screen.height);
             Vector2 to = new Vector2(Screen.width * 1.1f, y * Screen.height);
 
-            Spawn(from, to, speed);
+            Spawn(from, to, travelTime);
             SetState(eState.STATE_BOX);
         }
         else

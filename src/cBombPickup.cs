@@ -92,7 +92,7 @@ public class cBombPickup : cPickup
         float y = Random.Range(m_PositionRange.x, m_PositionRange.y);
 
         // get the time it takes to travel from left to right
-        float speed = Random.Range(m_TimeRange.x, m_TimeRange.y);
+        float travelTime = Random.Range(m_TimeRange.x, m_TimeRange.y);
 
         // convert this into a percentage of the screen space and then get the world space of it
         Vector2 from = new Vector2(Screen.width - Screen.width * 1.1f, y * Screen.height);
@@ -100,19 +100,19 @@ public class cBombPickup : cPickup
         // screen. At a width of 1000 it runs from -100 to 1100.
         Vector2 to = new Vector2(Screen.width * 1.1f, y * Screen.height);
 
-        Spawn(from, to, speed);
+        Spawn(from, to, travelTime);
         SetState(eState.STATE_FLYING);
     }
 
     public override void Apply(GameObject gameObject)
     {
-        cEnemyBehaviour cEnemy = gameObject.GetComponentInParent<cEnemyBehaviour>();
-        if (cEnemy != null)
+        cEnemyBehaviour enemy = gameObject.GetComponentInParent<cEnemyBehaviour>();
+        if (enemy != null)
         {
             // Bosses survive the blast.
-            if (!cEnemy.IsBossBehaviour())
+            if (!enemy.IsBossBehaviour())
             {
-                cEnemy.Kill();
+                enemy.Kill();
             }
         }
     }

@@ -116,7 +116,7 @@ public class cWeaponStoreScreen : cScreenInitialiser
         }
         else
         {
-            m_bFirstTimeOpen = (PlayerPrefs.GetInt("OpenedWeaponStoreScreen") == 0) ? true : false;
+            m_bFirstTimeOpen = PlayerPrefs.GetInt("OpenedWeaponStoreScreen") == 0;
         }
 
         m_WeaponTimerString.Clear();
@@ -704,12 +704,12 @@ public class cWeaponStoreScreen : cScreenInitialiser
         }
 
         Camera camera = cMasterManager.GetInstance().m_UIManager.m_UICamera;
-        int halfScreenWidth = Screen.width;
+        int screenWidth = Screen.width;
         for (int counter = 0; counter < m_nNumberOfWeapons; counter++)
         {
             float weaponPos = camera.WorldToScreenPoint(m_WeaponInstances[counter].transform.position).x;
-            float xOff = Mathf.Abs(weaponPos - halfScreenWidth / 2.0f);
-            xOff /= halfScreenWidth / 2.0f;
+            float xOff = Mathf.Abs(weaponPos - screenWidth / 2.0f);
+            xOff /= screenWidth / 2.0f;
             if (xOff >= m_WeaponScalePercentage)
             {
                 m_WeaponInstances[counter].transform.localScale = Vector3.one * m_WeaponMinScale;
@@ -854,11 +854,11 @@ public class cWeaponStoreScreen : cScreenInitialiser
                     m_fInputDownTimer = 0.0f;
                 }
                 m_State = eState.DRAG;
-                float fSign = m_fDragOffset;
+                float fPreviousDragOffset = m_fDragOffset;
                 m_DragEndPosition = pos;
                 m_fDragOffset = (m_DragEndPosition.x - m_DragStartPosition.x) * 150.0f;
 
-                if (Mathf.Abs(m_fDragOffset) < Mathf.Abs(fSign))
+                if (Mathf.Abs(m_fDragOffset) < Mathf.Abs(fPreviousDragOffset))
                 {
                     ClearAccumulatedData();
 
@@ -935,8 +935,8 @@ public class cWeaponStoreScreen : cScreenInitialiser
                 {
                     if (m_CurrentWeapon == m_nWeaponOnDragStart)
                     {
-                        int fOffsetDirection = (int)Mathf.Sign(-(m_CurrentWeapon * m_fWeaponSpacing) - m_WeaponsHolder.transform.localPosition.x);
-                        int nNewWeapon = Mathf.Clamp(m_CurrentWeapon + fOffsetDirection, 0, m_nNumberOfWeapons - 1);
+                        int nOffsetDirection = (int)Mathf.Sign(-(m_CurrentWeapon * m_fWeaponSpacing) - m_WeaponsHolder.transform.localPosition.x);
+                        int nNewWeapon = Mathf.Clamp(m_CurrentWeapon + nOffsetDirection, 0, m_nNumberOfWeapons - 1);
                         SetCurrentWeapon(nNewWeapon);
                         UpdateButtons();
                     }
