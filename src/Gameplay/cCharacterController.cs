@@ -97,7 +97,7 @@ public class cCharacterController : MonoBehaviour, ICoinMagnet
 
         if (pickup.IsPrimaryWeapon())
         {
-            return (int)weapon > (int)GetWeaponScript().GetWeaponType();
+            return weapon > GetWeaponScript().GetWeaponType();
         }
 
         return !IsWeaponRunning(weapon);

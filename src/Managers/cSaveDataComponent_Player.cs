@@ -36,11 +36,9 @@ public class cSaveDataComponent_Player : cSaveDataComponent
 	[Serializable]
 	public class cSaveDataPlayer : cSaveData
 	{
-		/// <summary>
-		/// The arrays hold 32 slots, more than their enums or weapons need, so an index stays
-		/// valid in data saved before new entries were added.
-		/// </summary>
 		public int m_Currency;
+		// The arrays hold 32 slots, more than their enums or weapons need, so an index stays
+		// valid in data saved before new entries were added.
 		public int[] m_SaveStats = new int[ 32 ];
 		public int[] m_RunStats = new int[ 32 ];
 		public bool[] m_PlayerSettings = new bool[ 32 ];
