@@ -15,7 +15,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (Object o in Engine.FindAll(typeof(Camera), false))
+				foreach (Object o in Engine.FindAll(typeof(Camera)))
 				{
 					Camera c = (Camera)o;
 					if (c.isActiveAndEnabled && c.CompareTag("MainCamera"))

@@ -366,7 +366,7 @@ namespace UnityEngine
 
         // ---- Find ----
 
-        internal static IEnumerable<Object> FindAll(Type type, bool firstOnly)
+        internal static IEnumerable<Object> FindAll(Type type)
         {
             foreach (GameObject go in s_Objects.ToArray())
             {

@@ -94,7 +94,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (Object o in Engine.FindAll(type, true))
+            foreach (Object o in Engine.FindAll(type))
                 return o;
             return null;
         }

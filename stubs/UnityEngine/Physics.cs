@@ -58,7 +58,7 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			float best = maxDistance;
 			bool found = false;
-			foreach (Object o in Engine.FindAll(typeof(BoxCollider), false))
+			foreach (Object o in Engine.FindAll(typeof(BoxCollider)))
 			{
 				BoxCollider box = (BoxCollider)o;
 				if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0)
